@@ -1,0 +1,102 @@
+using XLua;
+using System;
+using System.Reflection;
+
+[Serializable]
+public class ConfigData
+{
+    /// <summary>
+    /// Fills each public field whose name matches a key in the Lua table. Scalars are converted to
+    /// the field type, and array-like tables become int, string, float or object arrays. Absent
+    /// keys keep their defaults. InitData runs after all fields are set.
+    /// </summary>
+    public void LoadCfg(LuaTable cfg)
+    {
+        foreach (FieldInfo fieldInfo in GetType().GetFields())
+        {
+            object luaTable;
+            cfg.Get(fieldInfo.Name, out luaTable);
+            if (luaTable != null)
+            {
+                if (!(luaTable is LuaTable))
+                {
+                    try
+                    {
+                        if (fieldInfo.FieldType.IsEnum)
+                        {
+                            luaTable = Enum.Parse(fieldInfo.FieldType, luaTable.ToString());
+                        }
+                        else
+                        {
+                            luaTable = Convert.ChangeType(luaTable, fieldInfo.FieldType);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        // On a failed conversion the raw Lua value is still assigned below, so
+                        // SetValue can then throw for a mismatched type.
+                        Utility.LogError("LoadCfg Error" + cfg.ToString() + e.Message);
+                    }
+                    fieldInfo.SetValue(this, luaTable);
+                }
+                else
+                {
+                    if (luaTable is LuaTable)
+                    {
+                        LuaTable luaTable2 = luaTable as LuaTable;
+                        // An empty table, or one with only non-array keys (Length 0), leaves the
+                        // field unchanged.
+                        if (luaTable2.Length != 0)
+                        {
+                            // Array size comes from Length, but GetKeys enumerates every key.
+                            // Extra hash keys would overrun the array.
+                            object[] array = new object[luaTable2.Length];
+                            int num = 0;
+                            foreach (object key in luaTable2.GetKeys())
+                            {
+                                luaTable2.Get(key, out array[num]);
+                                num++;
+                            }
+                            if (fieldInfo.FieldType == typeof(int[]))
+                            {
+                                // Lua numbers arrive as double or long. Converting through double
+                                // and rounding with ToInt32 turns 2.5 into 2 and 3.5 into 4, using
+                                // banker's rounding.
+                                int[] value = Array.ConvertAll<double, int>(Array.ConvertAll<object, double>(array, ((object s) => Convert.ToDouble(s))), ((double s) => Convert.ToInt32(s)));
+                                fieldInfo.SetValue(this, value);
+                            }
+                            else
+                            {
+                                if (fieldInfo.FieldType == typeof(string[]))
+                                {
+                                    string[] value2 = Array.ConvertAll<object, string>(array, ((object s) => Convert.ToString(s)));
+                                    fieldInfo.SetValue(this, value2);
+                                }
+                                else
+                                {
+                                    if (fieldInfo.FieldType == typeof(float[]))
+                                    {
+                                        float[] value3 = Array.ConvertAll<object, float>(array, ((object s) => float.Parse(s.ToString())));
+                                        fieldInfo.SetValue(this, value3);
+                                    }
+                                    else
+                                    {
+                                        if (fieldInfo.FieldType == typeof(object[]))
+                                        {
+                                            fieldInfo.SetValue(this, array);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        InitData();
+    }
+
+    public virtual void InitData()
+    {
+    }
+}

@@ -83,7 +83,10 @@ public abstract class AgentData
 
         Purchase = 1001,
         IceCream,
-        HotDog
+        HotDog,
+        Game = 1004,
+        Apartment = 1005,
+        Cultivation = 1006
     }
 
     public int templateID;
@@ -283,7 +286,7 @@ public abstract class AgentData
     /// finalState teleports the agent to its target and finishes the state at once; otherwise a
     /// path to the target is computed. NewCome is never finished early here.
     /// </summary>
-    public virtual void SetState(State state, bool finalState)
+    public virtual void SetState(State state, bool finalState = false)
     {
         this.state = state;
         _stateMachine.ChangeState();

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cross;
-using TinyTeam.UI;
 using UnityEngine;
 
 [Serializable]
@@ -19,6 +17,14 @@ public class AgentLodgerData : AgentData
         InActive,
         Active,
         Finish
+    }
+
+    /// <summary>
+    /// _visitStep as StateLodgerVisit advances it: 1 is waiting at the visited room.
+    /// </summary>
+    public enum VisitStep
+    {
+        Arrive = 1,
     }
 
     [NonSerialized] public AgentLodgerRecordData _record;
@@ -96,7 +102,7 @@ public class AgentLodgerData : AgentData
     public override void InitTemp()
     {
         base.InitTemp();
-        _record = GameManager.Instance.game.Apartment.LodgerRecordGet(templateID, isSave: true);
+        _record = GameManager.Instance.game.Apartment.LodgerRecordGet(templateID, forceCreate: true);
         // A saved wish still in progress sends the lodger straight back on it after load.
         if (_wishDays > 0) GoToWish(_wishDays);
 

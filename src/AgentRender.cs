@@ -37,7 +37,7 @@ public class AgentRender : MonoBehaviour {
 		}
 
 		// 如果是猫咪，判断当前的班级是否同步
-		if (_data.agentType == AgentData.Type.Clerk && _work != (_data as AgentClerkData)._work) {
+		if (_data.agentType == AgentData.AgentType.Clerk && _work != (_data as AgentClerkData)._work) {
 			_work = (_data as AgentClerkData)._work;
 		}
 
@@ -82,7 +82,7 @@ public class AgentRender : MonoBehaviour {
 	//处理动画
 	protected virtual void ProceedAnimation() {
 		if (moving) {
-			if ( _data.agentType == AgentData.Type.Clerk && (_data as AgentClerkData)._work == ApartmentData.WorkType.Maintain) {
+			if ( _data.agentType == AgentData.AgentType.Clerk && (_data as AgentClerkData)._work == ApartmentData.WorkType.Maintain) {
 				// 勤劳状态，播放工作相关动画
 				_animationController.Play(AgentData.Action.clean, true, false);
 			} else {
@@ -122,7 +122,7 @@ public class AgentRender : MonoBehaviour {
 		_animationController = GetComponent<AnimationController>();
 		// Clerks get a Spine controller only while Money is above zero; everyone else gets a frame
 		// controller. A controller of the wrong kind is cleared and removed first.
-		if( data.agentType == AgentData.Type.Clerk && SingletonMonoBehaviour<GameManager>.Instance.game.Money > 0) {
+		if( data.agentType == AgentData.AgentType.Clerk && SingletonMonoBehaviour<GameManager>.Instance.game.Money > 0) {
 			if( null != _animationController && _animationController is AnimFrameController ) {
 				_animationController.ClearTexture();
 				// Destroyed at once so the AddComponent below does not sit next to a controller

@@ -251,7 +251,7 @@ public class ApartmentAreaModule : MonoBehaviour, GameRender
     /// <summary>
     /// 点击
     /// </summary>
-    public void OnClick()
+    public virtual void OnClick()
     {
         // Every click also starts the 0.5 second long-press countdown used by Update.
         this._timer = 0.5f;

@@ -23,11 +23,11 @@ public class ApartmentAreaModuleNFC : ApartmentAreaModule
         switch (_nfc)
         {
             case NFC.Egg:
-                GameManager.Instance.PlaySmallGame("FriedEgg");
+                GameManager.Instance.PlaySmallGameFriedEgg();
                 break;
 
             case NFC.Switch:
-                GameManager.Instance.PlaySmallGame("Switch");
+                GameManager.Instance.PlaySmallGameSwitch();
                 break;
 
             case NFC.Phone:
@@ -66,7 +66,7 @@ public class ApartmentAreaModuleNFC : ApartmentAreaModule
                 break;
 
             case NFC.Icecream:
-                GameManager.Instance.PlaySmallGame("Icecream");
+                GameManager.Instance.PlaySmallGameIcecream();
                 break;
         }
     }

@@ -147,7 +147,7 @@ public class AudioManager : SingletonSpawningMonoBehaviour<AudioManager>
     /// <param name="isLoop">是否循环播放</param>
     /// <param name="delayTime">延时播放</param>
     /// <returns>播放音效的物体</returns>
-    public AudioSource PlayAudioEffect(AudioNameEnum name, bool isLoop, float delayTime,float defaultVolume = 1f)
+    public AudioSource PlayAudioEffect(AudioNameEnum name, bool isLoop = false, float delayTime = 0f,float defaultVolume = 1f)
     {
         List<AudioSource> temp;
         AudioSource audioSource = null;

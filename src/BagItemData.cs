@@ -17,6 +17,7 @@ public class BagItemData
         Gift,
         Equip,
         Dress,
-        Card
+        Card,
+        Banana
     }
 }

@@ -2,6 +2,8 @@
 	/// Ranges: 1-12 house and nearby places, 50-53 special scenes, 101-103 protagonist rooms.
 	/// </summary>
 	public enum EnumArea {
+		Invalid = -1,   //no map: paths start from Outside
+		MainRoof = -1,  //no map of its own: uses the Outside map
 		NONE    = 0,
 		Hall    = 1,    //玄关
 		Parking = 2,    //车库

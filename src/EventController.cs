@@ -1,4 +1,3 @@
-using CF;
 
 public class EventController
 {

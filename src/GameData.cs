@@ -15,6 +15,7 @@ public class GameData
     //公寓数据
     public List<ApartmentData> _apartments;
     public int _tutorialStep;
+    public SmallGameData _sggameData;
     [NonSerialized]
     public Event onTimeChangedEvent;
     public long CreateTimeStamp { get; set; }
@@ -68,6 +69,7 @@ public class GameData
         _explore = new ExploreData();
         _bag = new BagData();
         _catBoat = new CatBoatData();
+        _sggameData = new SmallGameData();
         _apartments = new List<ApartmentData>();
         _apartments.Add(new ApartmentData(new List<int>() { 1 }));
 

@@ -25,6 +25,14 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
     public System.Random random;
 
+    /// <summary>
+    /// True when the loaded save is the player's own; this version loads only the player's save.
+    /// </summary>
+    public bool SelfSave
+    {
+        get { return game != null; }
+    }
+
     protected Coroutine _gameRunCO;
     protected GameSaveLoad _saveLoad;
     protected bool _isLoading = false;

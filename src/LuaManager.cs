@@ -46,6 +46,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 	protected CfgGiftWords _cfgGiftDescHate;
 
 	protected List<CfgPropose> _cfgProposes;
+	protected List<CfgSmallGame> _cfgSmallGames;
 
 	public CfgExplore _cfgExplore;
 	protected List<CfgExploreCar> _cfgExploreCars;
@@ -72,6 +73,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 		LoadCfgItem();
 		LoadCfgGift();
 		LoadCfgPropose();
+		LoadCfgSmallGame();
 		LoadCfgExplore();
 		LoadMapData();
 		// The Lua state is no longer needed once all tables are copied into C# objects. The forced
@@ -384,8 +386,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 		// Target found deeper in the recursion; the chain must be kept as it stands.
 		if (maps.Contains(target))
 			return;
-		for (int i = currentCount; i < maps.Count; i++)
-			maps.RemoveAt(i);
+		maps.RemoveRange(currentCount, maps.Count - currentCount);
 	}
 
 	/// <summary>
@@ -1339,6 +1340,37 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 	}
 
 	/// <summary>
+	/// Mini-game reward allowances (SmallGameData), one record per game ID 1..6.
+	/// </summary>
+	private void LoadCfgSmallGame()
+	{
+		LuaDoFile("Config/CfgSmallGame");
+		LuaTable luaTable = luaenv.Global.Get<LuaTable>("CfgSmallGame");
+		_cfgSmallGames = new List<CfgSmallGame>();
+		foreach (var key in luaTable.GetKeys())
+		{
+			LuaTable luaData = null;
+			luaTable.Get<object, LuaTable>(key, out luaData);
+			if (luaData != null)
+			{
+				CfgSmallGame cfg = new CfgSmallGame();
+				cfg.LoadCfg(luaData);
+				_cfgSmallGames.Add(cfg);
+			}
+		}
+	}
+
+	public CfgSmallGame GetCfgSmallGame(int gameID)
+	{
+		foreach (var cfg in _cfgSmallGames)
+		{
+			if (cfg.ID == gameID)
+				return cfg;
+		}
+		return null;
+	}
+
+	/// <summary>
 	/// Only entries with non-empty text take part, so one entry may supply words but no agree or
 	/// refuse line. No candidates at all makes the pick throw.
 	/// </summary>
@@ -2137,6 +2169,14 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 		public string words;	// 回答词汇
 		public string agree;	// 同意
 		public string refuse;	// 拒绝
+	}
+
+	public class CfgSmallGame : ConfigData
+	{
+		public int ID;	// 小游戏ID
+		public int limit;	// 奖励额度
+		public int[] phase;	// 分数阶段
+		public int[] phaseReward;	// 阶段奖励
 	}
 
 	public class CfgExplore : ConfigData

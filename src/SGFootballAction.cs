@@ -36,11 +36,11 @@ public class SGFootballAction : MonoBehaviour
                 }
 
                 _arrow.sizeDelta = new Vector2(magnitude, 100f);
-                Utility.SetActive(_arrow.gameObject, active: true);
+                Utility.SetActive(_arrow.gameObject, true);
             }
             else
             {
-                Utility.SetActive(_arrow.gameObject, active: false);
+                Utility.SetActive(_arrow.gameObject, false);
             }
         }
     }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LuaManager;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -294,7 +293,7 @@ public class UIApartment : UIBaseFullRect
         {
             foreach (var module in item.Value._modules)
             {
-                var cfg = LuaManager.LuaManager.Instance.GetCfgModule(module._moduleID);
+                var cfg = LuaManager.Instance.GetCfgModule(module._moduleID);
                 if (cfg != null && cfg.items.Length > itemLevel)
                 {
                     GameManager.Instance.game.ApartmentChangeItem(module._moduleID, cfg.items[itemLevel]);
@@ -335,7 +334,7 @@ public class UIApartment : UIBaseFullRect
         }
 
         int value = string.IsNullOrEmpty(_activity.text) ? 0 : int.Parse(_activity.text);
-        var cfg = LuaManager.LuaManager.Instance.GetCfgActivity(value);
+        var cfg = LuaManager.Instance.GetCfgActivity(value);
         if (cfg != null)
         {
             data._workParam = value;
@@ -346,7 +345,7 @@ public class UIApartment : UIBaseFullRect
     public void OnStoryEventClick()
     {
         int value = string.IsNullOrEmpty(_story.text) ? 1 : int.Parse(_story.text);
-        var cfg = LuaManager.LuaManager.Instance.GetCfgStoryEvent(value);
+        var cfg = LuaManager.Instance.GetCfgStoryEvent(value);
         if (cfg != null)
         {
             GameRenderManager.Instance.ShowStoryEvent(value);
@@ -364,7 +363,7 @@ public class UIApartment : UIBaseFullRect
         }
 
         int value = string.IsNullOrEmpty(_world.text) ? 1 : int.Parse(_world.text);
-        var cfg = LuaManager.LuaManager.Instance.GetCfgWorldEvent(value);
+        var cfg = LuaManager.Instance.GetCfgWorldEvent(value);
         if (cfg != null)
         {
             GameManager.Instance.game.Apartment._activedWorldEvent = value;
@@ -418,7 +417,7 @@ public class UIApartment : UIBaseFullRect
     /// </summary>
     public void OnAddAllLodgerClick()
     {
-        foreach (var item in LuaManager.LuaManager.Instance.GetAllCfgLodgers())
+        foreach (var item in LuaManager.Instance.GetAllCfgLodgers())
         {
             lodger = item.ID;
             AddTargetLodger();
@@ -448,7 +447,7 @@ public class UIApartment : UIBaseFullRect
     /// </summary>
     public void OnLodgerAddClick()
     {
-        foreach (var item in LuaManager.LuaManager.Instance.GetAllCfgLodgers())
+        foreach (var item in LuaManager.Instance.GetAllCfgLodgers())
         {
             if (!GameManager.Instance.game.Apartment.HaveEmptyRoom())
             {
@@ -490,7 +489,7 @@ public class UIApartment : UIBaseFullRect
     [ContextMenu("Add Target Lodger")]
     public void AddTargetLodger()
     {
-        var cfg = LuaManager.LuaManager.Instance.GetCfgLodger(lodger);
+        var cfg = LuaManager.Instance.GetCfgLodger(lodger);
         if (cfg == null)
         {
             return;
@@ -576,21 +575,21 @@ public class UIApartment : UIBaseFullRect
     }
     public void OnAddAllGifts()
     {
-        foreach (var item in LuaManager.LuaManager.Instance.GetAllCfgGift())
+        foreach (var item in LuaManager.Instance.GetAllCfgGift())
         {
             GameManager.Instance.game._bag.ChangeBagItem(BagItemData.Type.Gift, item.ID, 1);
         }
     }
     public void OnAddAllEquips()
     {
-        foreach (var item in LuaManager.LuaManager.Instance.GetAllCfgEquips())
+        foreach (var item in LuaManager.Instance.GetAllCfgEquips())
         {
             GameManager.Instance.game._bag.ChangeBagItem(BagItemData.Type.Equip, item.ID, 1);
         }
     }
     public void OnAddAllDresses()
     {
-        foreach (var item in LuaManager.LuaManager.Instance.GetAllCfgDress())
+        foreach (var item in LuaManager.Instance.GetAllCfgDress())
         {
             GameManager.Instance.game._bag.ChangeBagItem(BagItemData.Type.Dress, item.ID, 1);
         }

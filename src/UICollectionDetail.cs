@@ -258,8 +258,8 @@ public class UICollectionDetail : UIBaseFullRect
     {
         _wishAgent.Show(false, _id);
         AgentLodgerRecordData record = SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.LodgerRecordGet(_id);
-        // A wish still in the NotShow state shows placeholders in place of its text.
-        if(record._wish == AgentLodgerData.LodgerWish.NotShow)
+        // A wish still in the InActive state shows placeholders in place of its text.
+        if(record._wish == AgentLodgerData.LodgerWish.InActive)
         {
             _wishText.text = "心愿:\n？？？？";
             _wishContent.text = "达成条件:\n？？？？";

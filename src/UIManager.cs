@@ -217,6 +217,16 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
     }
 
     /// <summary>
+    /// Without a canvas the panel stays on the canvas it has.
+    /// </summary>
+    public void Command(UIOperate operate, UIType uiType, params object[] param)
+    {
+        UIBase ui = GetUI(uiType);
+        if (null != ui)
+            Command(operate, uiType, ui.GetCanvas(), param);
+    }
+
+    /// <summary>
     /// 是否存在
     /// </summary>
     /// <param name="uiType"></param>
@@ -256,6 +266,14 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
             ui.SetCanvas(canvas);
 
         return ui;
+    }
+
+    public UIBase GetUI(UIType uiType)
+    {
+        UIBase ui;
+        if (_uiDic.TryGetValue(uiType, out ui))
+            return ui;
+        return GetUI(uiType, CanvasType.CanvasNormal);
     }
 
     public void ResetApartment()

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using com.tencent.pandora;
 /// <summary>
 /// Shows the player's current money.
 /// </summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UI;
 
 /// <summary>
 /// Result popup flow: start panel, optional won card, reward cards dealt from a stack, finish

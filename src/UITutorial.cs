@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UI;
 
 public class UITutorial : UIBaseFullRect
 {
@@ -77,7 +76,7 @@ public class UITutorial : UIBaseFullRect
 
 			if (null != _data._customCallback)
 			{
-				_data._customCallback();
+				_data._customCallback.Invoke();
 			}
 
 			_dialog.Show(_data._useNormalBg, _data._dialog, FinishTutorial);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Controller;
 
 /// <summary>
 /// Base for one tutorial step. Subclasses poll a game condition and call NextTutorial. The public

@@ -1,4 +1,3 @@
-using Controller;
 using UnityEngine;
 
 public class UITutorialDataLodger1Check : UITutorialData

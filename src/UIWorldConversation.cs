@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using I2.Loc;
 using NodeCanvas.DialogueTrees;
 using DG.Tweening;
 using System.Text.RegularExpressions;

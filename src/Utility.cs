@@ -17,7 +17,7 @@ public static class Utility
     /// The result is in [aMin, aMax), and equals aMin when the bounds are equal. Because modulo is
     /// used the spread is slightly uneven, and aMax smaller than aMin gives results above aMin.
     /// </summary>
-    public static int Random(System.Random random, int aMin, int aMax)
+    public static int Random(this System.Random random, int aMin, int aMax)
     {
         int offset;
         if (aMax - aMin == 0)
@@ -27,7 +27,7 @@ public static class Utility
         return offset;
     }
 
-    public static float Random(System.Random random, float aMin, float aMax)
+    public static float Random(this System.Random random, float aMin, float aMax)
     {
         float offset;
         if (aMax - aMin == 0)
@@ -328,7 +328,7 @@ public static class Utility
         return positions;
     }
 
-    public static float FloatArraySum(float[] array, int size = 0)
+    public static float FloatArraySum(this float[] array, int size = 0)
     {
         float num = 0;
         // A size of zero or less, or past the end, means the whole array is summed.

@@ -1,0 +1,37 @@
+// Stand-in for Unity's UIBehaviour (UnityEngine.EventSystems): the base of the UI components, with the
+// engine messages as protected virtual methods.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake()
+        {
+        }
+
+        protected virtual void OnEnable()
+        {
+        }
+
+        protected virtual void Start()
+        {
+        }
+
+        protected virtual void OnDisable()
+        {
+        }
+
+        protected virtual void OnDidApplyAnimationProperties()
+        {
+        }
+
+        public virtual bool IsActive()
+        {
+            return gameObject.activeInHierarchy && EnabledSelf;
+        }
+
+        public bool IsDestroyed()
+        {
+            return this == null;
+        }
+    }
+}

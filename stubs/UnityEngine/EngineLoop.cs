@@ -120,6 +120,7 @@ namespace UnityEngine
             invokes.Clear();
             toDestroy.Clear();
             Time.Reset();
+            Input.Reset();
             Resources.ClearCache();
             PlayerPrefs.ClearCache();
         }

@@ -149,7 +149,7 @@ namespace UnityEngine
                 }
                 string path = v.GetProperty("ref").GetString();
                 Transform tr = path == "" ? root.transform : root.transform.Find(path);
-                object r = tr == null ? null : t == typeof(GameObject) ? tr.gameObject : (object)tr.gameObject.GetComponent(t);
+                object r = tr == null ? null : t == typeof(GameObject) || t == typeof(Object) ? tr.gameObject : (object)tr.gameObject.GetComponent(t);
                 return r ?? throw new InvalidDataException(file + ": no " + t.Name + " at " + path);
             }
             if (v.ValueKind == JsonValueKind.Array)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEvent family (UnityEngine.Events): an event calls its persistent calls (the
-// editor wiring, from a prefab: {"calls":[{"target":{"ref":"path"},"method":"Name"}]}) and then the
+// editor wiring, from a prefab: {"calls":[{"target":{"ref":"path"},"method":"Name","arg":"1"}]}) and then the
 // listeners added in code, in the order they were added.
 using System;
 using System.Collections.Generic;
@@ -11,12 +11,15 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // A call set up in the editor: a method by name on the first component of the target object that has it.
+    // A call set up in the editor: a method by name on the target object or the first of its components that has
+    // it, with the event's argument, or with the one fixed argument the editor gave (arg, or objectArg).
     [Serializable]
     internal class PersistentCall
     {
         public GameObject target;
         public string method;
+        public string arg;
+        public Object objectArg;
 
         internal void Invoke(object[] args)
         {
@@ -24,18 +27,29 @@ namespace UnityEngine.Events
             {
                 return;
             }
-            foreach (Component c in target.components.ToArray())
+            var receivers = new List<object> { target };
+            receivers.AddRange(target.components.FindAll(c => !c.destroyed));
+            foreach (object c in receivers)
             {
-                if (c.destroyed)
-                {
-                    continue;
-                }
                 foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     ParameterInfo[] ps = m.GetParameters();
-                    if (m.Name == method && (ps.Length == 0 || (ps.Length == args.Length && ps[0].ParameterType.IsInstanceOfType(args[0]))))
+                    if (m.Name != method || ps.Length > 1)
                     {
-                        m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, ps.Length == 0 ? null : args, null);
+                        continue;
+                    }
+                    object[] given = args;
+                    if (objectArg != null)
+                    {
+                        given = new object[] { objectArg is GameObject go && typeof(Component).IsAssignableFrom(ps[0].ParameterType) ? go.GetComponent(ps[0].ParameterType) : objectArg };
+                    }
+                    else if (arg != null && ps.Length == 1)
+                    {
+                        given = new object[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                    }
+                    if (ps.Length == 0 || (given.Length == 1 && ps[0].ParameterType.IsInstanceOfType(given[0])))
+                    {
+                        m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, ps.Length == 0 ? null : given, null);
                         return;
                     }
                 }

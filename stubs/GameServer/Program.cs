@@ -80,7 +80,7 @@ public static class Program
         switch (path)
         {
             case "user/code":
-                var code = Random.Shared.Next(0, 1000000).ToString("D6");
+                var code = Random.Shared.Next(0, 10000).ToString("D4");
                 Codes[phone] = code;
                 Console.WriteLine("SMS to " + phone + ": your code is " + code);
                 return Reply(200, "");

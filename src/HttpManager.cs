@@ -72,6 +72,7 @@ public class HttpManager : SingletonMonoBehaviour<HttpManager>
     {
         if (request.State != HTTPRequestStates.Finished)
         {
+            UIManager.Instance.Command(UIManager.UIOperate.Hide, UIManager.UIType.NetworkWaiting, UIManager.CanvasType.CanvasMessage);
             UIManager.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.MessageBox, UIManager.CanvasType.CanvasMessage, "Network Error:" + request.State + "\n网络异常", UIMessageBoxBtnStat.ok, null);
             return false;
         }

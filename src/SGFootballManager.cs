@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Table football in turns: the player drags back from one of his pieces and lets go to shoot
 /// (SGFootballAction), then the opponent shoots its piece nearest the ball. A ball in a goal
-/// (SGFootballDoorTrigger) scores for the other side and the pieces go back to the kick-off.
+/// (SGFootballDoorTrigger) scores for the other side and the pieces go back to the kick-off for
+/// the next round.
 /// After _roundLimit rounds the result shows and the player's goals settle the football reward.
 /// </summary>
 public class SGFootballManager : SGGame
@@ -31,6 +32,7 @@ public class SGFootballManager : SGGame
     protected int _playerScore;
     protected int _opponentScore;
     protected Dictionary<RectTransform, Vector2> _startPositions;
+    protected bool _kickOff;
 
     protected override void Awake()
     {
@@ -146,13 +148,18 @@ public class SGFootballManager : SGGame
             _playerScore++;
         foreach (var agent in isPlayer ? _opponents : _players)
             agent.WinEfect(1f);
-        foreach (var pair in _startPositions)
-            pair.Key.anchoredPosition = pair.Value;
+        _kickOff = true;
         RefreshUI();
     }
 
     void PlayerTurn()
     {
+        if (_kickOff)
+        {
+            foreach (var pair in _startPositions)
+                pair.Key.anchoredPosition = pair.Value;
+            _kickOff = false;
+        }
         _state = State.Player;
         foreach (var agent in _players)
             agent.ShineEffect();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -99,7 +100,7 @@ public class UIBuilding : UIBaseFullRect
         if (stat == UIMessageBoxBtnStat.ok)
         {
             // After building, the panel closes and the living-room panel opens on the top canvas.
-            SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.BuildRoom(_level, 1, false);
+            SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.BuildRoom(_level, Enumerable.Range(0, StaticData.ROOM_LIMIT).First(i => SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.GetRoomData(i) == null), false);
             ShowButtons();
             _btnConfirm.interactable = CanBuild;
             SingletonMonoBehaviour<UIManager>.Instance.Command(UIManager.UIOperate.Hide, UIManager.UIType.Building, UIManager.CanvasType.CanvasNormal);

@@ -73,7 +73,7 @@ public class UISetting : UIBaseFullRect
     public void OnNFCClick()
     {
         SingletonSpawningMonoBehaviour<AudioManager>.Instance.PlayAudioEffect(AudioNameEnum.Click, false, 0, 1);
-        SingletonMonoBehaviour<UIManager>.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.NFC);
+        SingletonMonoBehaviour<UIManager>.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.NFC, UIManager.CanvasType.CanvasTop);
     }
 
     public void OnCloseClick()

@@ -111,7 +111,7 @@ public static class Program
                 }
                 else if (!EventSystem.Drag(string.Join(" ", words, 1, words.Length - 3), new Vector2(x, y)))
                 {
-                    Console.WriteLine("nothing to drag at " + string.Join(" ", words, 1, words.Length - 3));
+                    FingerDrag(string.Join(" ", words, 1, words.Length - 3), new Vector3(x, y, 0f));
                 }
                 break;
             case "wait":
@@ -147,41 +147,46 @@ public static class Program
     // A finger on a world object: down for a frame, then up, at the object's point on the screen.
     static void Tap(string path)
     {
-        GameObject go = Find(path);
-        Collider collider = go == null ? null : go.GetComponent<Collider>();
+        GameObject go = EventSystem.FindPath(path);
+        Collider collider = go == null || !go.activeInHierarchy ? null : go.GetComponent<Collider>();
         if (collider == null)
         {
             Console.WriteLine("nothing to tap at " + path);
             return;
         }
-        Vector3 world = go.transform.position + (collider is BoxCollider box ? box.center : Vector3.zero);
-        Vector3 point = GameRenderManager.Instance._gameCamera.WorldToScreenPoint(world);
+        Vector3 point = WorldPoint(go, collider);
         Input.SetPointer(point, true);
         Step();
         Input.SetPointer(point, false);
     }
 
-    // A path from a root object; "Name#2" is the second of siblings with the same name.
-    static GameObject Find(string path)
+    static Vector3 WorldPoint(GameObject go, Collider collider)
     {
-        string[] parts = path.Split('/');
-        GameObject root = GameObject.Find("/" + parts[0]);
-        Transform t = root == null ? null : root.transform;
-        for (int i = 1; i < parts.Length && t != null; i++)
+        Vector3 world = go.transform.position + (collider is BoxCollider box ? box.center : Vector3.zero);
+        return GameRenderManager.Instance._gameCamera.WorldToScreenPoint(world);
+    }
+
+    // A finger pressed on an object that no UI drag handler takes (the apartment, a piece of furniture, a
+    // mini-game's field), moved to the point over a second of frames, then lifted: a swipe, or a hold where the
+    // point is the object's own.
+    static void FingerDrag(string path, Vector3 to)
+    {
+        GameObject go = EventSystem.FindPath(path);
+        if (go == null || !go.activeInHierarchy)
         {
-            string[] name = parts[i].Split('#');
-            int n = name.Length > 1 && int.TryParse(name[1], out int k) ? k : 1;
-            Transform found = null;
-            for (int c = 0; c < t.childCount && found == null; c++)
-            {
-                if (t.GetChild(c).name == name[0] && --n == 0)
-                {
-                    found = t.GetChild(c);
-                }
-            }
-            t = found;
+            Console.WriteLine("nothing to drag at " + path);
+            return;
         }
-        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+        Collider collider = go.GetComponent<Collider>();
+        Vector3 from = collider != null ? WorldPoint(go, collider)
+            : GameObject.Find("/UICamera").GetComponent<Camera>().WorldToScreenPoint(go.transform.position);
+        const int frames = 30;
+        for (int i = 0; i <= frames; i++)
+        {
+            Input.SetPointer(Vector3.Lerp(from, to, (float)i / frames), true);
+            Step();
+        }
+        Input.SetPointer(to, false);
     }
 
     // The name a path uses for a child: "Name#2" for the second of siblings with the same name.
@@ -256,7 +261,7 @@ public static class Program
             Transform child = t.GetChild(i);
             if (child.gameObject.activeSelf)
             {
-                Describe(child, path + "/" + child.name, sb);
+                Describe(child, path + "/" + PathName(child), sb);
             }
         }
     }
@@ -269,7 +274,8 @@ public static class Program
         }
         if (t.GetComponent<Collider>() != null && t.GetComponent<GameRender>() != null)
         {
-            Console.WriteLine("  tap " + path);
+            Vector3 p = WorldPoint(t.gameObject, t.GetComponent<Collider>());
+            Console.WriteLine("  tap " + path + " @" + Math.Round(p.x) + "," + Math.Round(p.y));
         }
         for (int i = 0; i < t.childCount; i++)
         {

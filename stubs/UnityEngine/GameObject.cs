@@ -245,24 +245,24 @@ namespace UnityEngine
             return null;
         }
 
-        // Like Unity, only objects active in the hierarchy are searched.
+        // Like Unity, inactive children are skipped; the object it is called on is searched whatever its state.
         public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, true);
+            Collect(list, true, true);
             return list.Count > 0 ? list[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, false);
+            Collect(list, false, true);
             return list.ToArray();
         }
 
-        void Collect<T>(List<T> list, bool first)
+        void Collect<T>(List<T> list, bool first, bool root)
         {
-            if (!activeInHierarchy)
+            if (!root && !activeSelf)
             {
                 return;
             }
@@ -279,7 +279,7 @@ namespace UnityEngine
             }
             for (int i = 0; i < _transform.childCount && !(first && list.Count > 0); i++)
             {
-                _transform.GetChild(i).gameObject.Collect(list, first);
+                _transform.GetChild(i).gameObject.Collect(list, first, false);
             }
         }
 

@@ -113,24 +113,45 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // The object at a path "Root/Child/..." if it is active in the hierarchy and its Selectable (if any) is interactable.
-        private static GameObject FindReachable(string path)
+        // Host call: the object at a path "Root/Child/...", where "Name#2" is the second of siblings named Name;
+        // of several roots with the name, an active one. Null if there is none.
+        public static GameObject FindPath(string path)
         {
-            int slash = path.IndexOf('/');
-            string rootName = slash < 0 ? path : path.Substring(0, slash);
+            string[] parts = path.Split('/');
             GameObject found = null;
             foreach (GameObject root in GameObject.AllLive)
             {
-                if (root.transform.parent != null || root.name != rootName)
+                if (root.transform.parent != null || root.name != parts[0])
                 {
                     continue;
                 }
-                Transform t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+                Transform t = root.transform;
+                for (int i = 1; i < parts.Length && t != null; i++)
+                {
+                    string[] name = parts[i].Split('#');
+                    int n = name.Length > 1 && int.TryParse(name[1], out int k) ? k : 1;
+                    Transform child = null;
+                    for (int c = 0; c < t.childCount && child == null; c++)
+                    {
+                        if (t.GetChild(c).name == name[0] && --n == 0)
+                        {
+                            child = t.GetChild(c);
+                        }
+                    }
+                    t = child;
+                }
                 if (t != null && (found == null || t.gameObject.activeInHierarchy))
                 {
                     found = t.gameObject;
                 }
             }
+            return found;
+        }
+
+        // The object at a path if it is active in the hierarchy and its Selectable (if any) is interactable.
+        private static GameObject FindReachable(string path)
+        {
+            GameObject found = FindPath(path);
             if (found == null || !found.activeInHierarchy)
             {
                 return null;

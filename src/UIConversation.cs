@@ -136,7 +136,7 @@ public class UIConversation : UIBaseFullRect
                 // FRIEND_RELATION is read as a failure.
                 if (relation < StaticData.FRIEND_RELATION)
                 {
-                    if (_giftID == 0)
+                    if (_giftID != 0)
                     {
                         hint = string.Format("<color=red>{0:S}</color>向<color=red>{1:S}</color>求婚失败，两人分手", target.Name, agent.Name);
                     }
@@ -147,7 +147,7 @@ public class UIConversation : UIBaseFullRect
                 }
                 else
                 {
-                    if (_giftID == 0)
+                    if (_giftID != 0)
                     {
                         hint = string.Format("<color=red>{0:S}</color>向<color=red>{1:S}</color>求婚成功，两人步入婚姻殿堂", target.Name, agent.Name);
                     }

@@ -73,6 +73,9 @@ public static class Scene
         ui._dreamEffect = Child<UIDream>(message, "Dream", false);
         ui._dreamEffect._frame = Child<RectTransform>(ui._dreamEffect.transform, "Frame", true);
         Child<Text>(ui._dreamEffect._frame, "Text", true);
+        // A tap on the banner's background puts it away.
+        ui._dreamEffect._bg = Child<Image>(ui._dreamEffect.transform, "Bg", true);
+        ui._dreamEffect._bg.gameObject.AddComponent<Button>().onClick.AddListener(ui._dreamEffect.Hide);
 
         foreach (GameObject root in roots)
         {

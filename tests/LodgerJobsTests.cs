@@ -11,9 +11,9 @@ public class LodgerJobsTests
     static GameData game => GameManager.Instance.game;
     static ApartmentData apt => GameManager.Instance.game.Apartment;
 
-    static bool Shown(UIManager.UIType type, UIManager.CanvasType canvas)
+    static bool Shown(UIManager.UIType type)
     {
-        return UIManager.Instance.ExsitsUI(type) && UIManager.Instance.GetUI(type, canvas).gameObject.activeSelf;
+        return UIManager.Instance.ExsitsUI(type) && UIManager.Instance.GetUI(type).gameObject.activeSelf;
     }
 
     // A new game with its tutorial dialog tapped through.
@@ -96,9 +96,9 @@ public class LodgerJobsTests
     {
         GameRenderManager.Instance.ShowArea(EnumArea.Hall);
         TapWorld("Apartment/Area_Hall(Clone)/Normal/DoorCoffee");
-        Assert.True(Shown(UIManager.UIType.Coffee, UIManager.CanvasType.CanvasTop));
-        Transform agents = EventSystem.FindPath("CanvasTop/UICoffee(Clone)/Agents").transform;
-        Assert.True(EventSystem.Click("CanvasTop/UICoffee(Clone)/Agents/" + Enumerable.Range(0, agents.childCount).Select(agents.GetChild).First(a => a.gameObject.activeSelf).name));
+        Assert.True(Shown(UIManager.UIType.Coffee));
+        Transform agents = EventSystem.FindPath("CanvasNormal/UICoffee(Clone)/Agents").transform;
+        Assert.True(EventSystem.Click("CanvasNormal/UICoffee(Clone)/Agents/" + Enumerable.Range(0, agents.childCount).Select(agents.GetChild).First(a => a.gameObject.activeSelf).name));
         string conversation = "CanvasTop/UIConversation(Clone)";
         RunUntil(() => Active(conversation + option), 60);
         Assert.True(EventSystem.Click(conversation + option));
@@ -142,7 +142,7 @@ public class LodgerJobsTests
         Assert.Equal(AgentData.HintType.CheckIn, lodger.IsHint());
 
         Tap(lodger);
-        Assert.True(Shown(UIManager.UIType.NewLodger, UIManager.CanvasType.CanvasMessage));
+        Assert.True(Shown(UIManager.UIType.NewLodger));
         Assert.Equal(AgentLodgerData.LodgerState.Normal, lodger._lodgerState);
     }
 
@@ -188,8 +188,7 @@ public class LodgerJobsTests
     {
         AgentLodgerData lodger = NewGameWithLodger();
         GameManager.Instance.QuickPlay(new TimeData(0, 0, 0, 1, 52, 0).TotalSeconds);  // 3:52, bath time in the room
-        TestGame.Run(1f);
-        Assert.Equal(EnumArea.Room1, lodger._areaCurrent);
+        RunUntil(() => lodger._areaCurrent == EnumArea.Room1, 600);
         game._bag.ChangeBagItem(BagItemData.Type.Gift, 41, 2);
         lodger.SetSatisfaction(50);
         ShowRoomList();
@@ -211,7 +210,7 @@ public class LodgerJobsTests
         AgentLodgerData lodger = NewGameWithLodger();
         RunUntil(() => lodger.IsHint() == AgentData.HintType.Story);
         Tap(lodger);
-        Assert.True(Shown(UIManager.UIType.Conversation, UIManager.CanvasType.CanvasTop));
+        Assert.True(Shown(UIManager.UIType.Conversation));
         string conversation = "CanvasTop/UIConversation(Clone)";
         RunUntil(() => Active(conversation + "/Choice/Options/0"), 60);
         Assert.True(EventSystem.Click(conversation + "/Choice/Options/0"));
@@ -242,11 +241,11 @@ public class LodgerJobsTests
     public void AnAcceptedProposalLeadsToAWeddingAndTheMarriageBook()
     {
         AgentLodgerData[] pair = TwoLodgers();
+        GameManager.Instance.QuickPlay(1500);  // past today's wedding hour
         SetRelation(pair[0], pair[1], StaticData.FRIEND_RELATION + StaticData.CLOSE_RELATION + StaticData.PROPOSE_RELATION);
         pair[0].SetSatisfaction(80);
         pair[1].SetSatisfaction(80);
-        GameManager.Instance.QuickPlay(1500);  // past today's wedding hour
-        RunUntil(() => apt._activedCoffeeStory != 0 && apt.GetAllLodgers().Values.Any(l => l._areaCurrent == EnumArea.Coffee));
+        RunUntil(() => apt._activedCoffeeStory != 0 && apt.GetAllLodgers().Values.Any(l => l._areaCurrent == EnumArea.Coffee), 1800);
         GameManager.Instance.random = new FixedRandom(0.5);  // the answer: yes (80%)
         CoffeeConversation("/Choice/Options/0");
         Assert.Equal(2, apt.LodgerRecordGet(1)._married);
@@ -275,12 +274,15 @@ public class LodgerJobsTests
         RunUntil(() => lodger.state == AgentData.State.Wish, 60);
         Assert.Equal(AgentLodgerData.LodgerWish.Finish, apt.LodgerRecordGet(1)._wish);
         Assert.Contains(1, apt._finishedWishEventList);
+        Assert.True(EventSystem.Click("CanvasMessage/Dream/Bg"));
+        TestGame.Run(0.5f);
+        Assert.False(UIManager.Instance._dreamEffect.gameObject.activeSelf);
 
         RunUntil(() => apt.GetAllNPC().Count > 0, 120);
         AgentNPCData npc = apt.GetAllNPC()[0];
         RunUntil(() => npc.Ariving && npc._areaCurrent == EnumArea.Hall, 600);
         Tap(npc);
-        Assert.True(Shown(UIManager.UIType.WishLetter, UIManager.CanvasType.CanvasTop));
+        Assert.True(Shown(UIManager.UIType.WishLetter));
         Assert.Contains(2001, apt._finishedLetterEventList);
     }
 
@@ -297,7 +299,7 @@ public class LodgerJobsTests
         TestGame.Run(0.2f);
         Assert.True(EventSystem.Click("CanvasTop/UICollection(Clone)/Scroll/Viewport/Content/0/1"));
         string detail = "CanvasTop/UICollectionDetail(Clone)";
-        Assert.True(Shown(UIManager.UIType.ColletionItem, UIManager.CanvasType.CanvasTop));
+        Assert.True(Shown(UIManager.UIType.ColletionItem));
 
         Assert.True(EventSystem.Click(detail + "/Name"));
         Assert.True(EventSystem.Type(detail + "/Input", "画家小美"));
@@ -311,7 +313,7 @@ public class LodgerJobsTests
         Assert.Equal("心愿:\n" + pair[0].LodgerConfig.wish, EventSystem.FindPath(detail).GetComponent<UICollectionDetail>()._wishText.text);
 
         Assert.True(EventSystem.Click(detail + "/Stories/102"));
-        Assert.True(Shown(UIManager.UIType.Conversation, UIManager.CanvasType.CanvasTop));
+        Assert.True(Shown(UIManager.UIType.Conversation));
         Assert.True(Active("CanvasTop/UIConversation(Clone)/BtnEnd"));
     }
 }

@@ -17,6 +17,7 @@ public static class TestGame
     {
         EngineLoop.Reset();
         Scene.Build();
+        GameManager.Instance.random = new System.Random(1);
         Run(0.5f);
     }
 

@@ -121,6 +121,7 @@ namespace UnityEngine
             toDestroy.Clear();
             Time.Reset();
             Input.Reset();
+            Random.Reset();
             Resources.ClearCache();
             PlayerPrefs.ClearCache();
         }

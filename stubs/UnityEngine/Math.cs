@@ -253,7 +253,13 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random();
+
+        // A fresh scene (EngineLoop.Reset) draws the same numbers each time, so tests repeat.
+        internal static void Reset()
+        {
+            rng = new System.Random(0);
+        }
 
         // Both ends included.
         public static float Range(float minInclusive, float maxInclusive)

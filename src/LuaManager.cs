@@ -386,7 +386,8 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 		// Target found deeper in the recursion; the chain must be kept as it stands.
 		if (maps.Contains(target))
 			return;
-		maps.RemoveRange(currentCount, maps.Count - currentCount);
+		for (int i = currentCount; i < maps.Count; i++)
+			maps.RemoveAt(i);
 	}
 
 	/// <summary>

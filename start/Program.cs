@@ -178,8 +178,14 @@ public static class Program
             return;
         }
         Collider collider = go.GetComponent<Collider>();
+        Transform root = go.transform;
+        while (root.parent != null)
+        {
+            root = root.parent;
+        }
         Vector3 from = collider != null ? WorldPoint(go, collider)
-            : GameObject.Find("/UICamera").GetComponent<Camera>().WorldToScreenPoint(go.transform.position);
+            : (Array.IndexOf(Scene.Canvases, root.name) >= 0 ? GameObject.Find("/UICamera").GetComponent<Camera>() : GameRenderManager.Instance._gameCamera)
+                .WorldToScreenPoint(go.transform.position);
         const int frames = 30;
         for (int i = 0; i <= frames; i++)
         {

@@ -11,7 +11,6 @@ namespace BestHTTP
 {
     public enum HTTPMethods
     {
-        Get,
         Post
     }
 

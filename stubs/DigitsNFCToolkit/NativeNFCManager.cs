@@ -13,8 +13,6 @@ namespace DigitsNFCToolkit
 
     public enum NFCTechnology
     {
-        NDEF,
-        NFC_A
     }
 
     public enum NDEFReadError
@@ -24,11 +22,7 @@ namespace DigitsNFCToolkit
 
     public enum NDEFRecordType
     {
-        ABSOLUTE_URI,
-        EXTERNAL,
-        MIME_MEDIA,
-        TEXT,
-        URI
+        TEXT
     }
 
     public abstract class NDEFRecord
@@ -49,7 +43,7 @@ namespace DigitsNFCToolkit
     {
         public string text;
 
-        public TextRecord(string text)
+        internal TextRecord(string text)
         {
             Type = NDEFRecordType.TEXT;
             this.text = text;

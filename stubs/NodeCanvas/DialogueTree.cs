@@ -62,7 +62,7 @@ namespace NodeCanvas.DialogueTrees
         public IDialogueActor actor;
         public Action Continue;
 
-        public SubtitlesRequestInfo(Statement statement, IDialogueActor actor, Action callback)
+        internal SubtitlesRequestInfo(Statement statement, IDialogueActor actor, Action callback)
         {
             this.statement = statement;
             this.actor = actor;
@@ -78,7 +78,7 @@ namespace NodeCanvas.DialogueTrees
         public bool _isImage;
         public Action<int> SelectOption;
 
-        public MultipleChoiceRequestInfo(Dictionary<IStatement, int> options, float availableTime, bool showLastStatement, bool isImage, Action<int> callback)
+        internal MultipleChoiceRequestInfo(Dictionary<IStatement, int> options, float availableTime, bool showLastStatement, bool isImage, Action<int> callback)
         {
             this.options = options;
             this.availableTime = availableTime;

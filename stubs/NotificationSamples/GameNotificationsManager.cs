@@ -8,15 +8,8 @@ namespace NotificationSamples
 {
     public class GameNotificationChannel
     {
-        public readonly string Id;
-        public readonly string Name;
-        public readonly string Description;
-
         public GameNotificationChannel(string id, string name, string description)
         {
-            Id = id;
-            Name = name;
-            Description = description;
         }
     }
 
@@ -59,7 +52,7 @@ namespace NotificationSamples
 
         public List<PendingNotification> PendingNotifications { get; } = new List<PendingNotification>();
 
-        public bool Initialized
+        private bool Initialized
         {
             get { return _channels != null; }
         }

@@ -174,11 +174,6 @@ namespace UnityEngine
             EngineLoop.StopRoutines(this, null);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            EngineLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineLoop.AddInvoke(this, methodName, time, repeatRate);
@@ -186,12 +181,7 @@ namespace UnityEngine
 
         public void CancelInvoke()
         {
-            EngineLoop.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineLoop.CancelInvokes(this, methodName);
+            EngineLoop.CancelInvokes(this);
         }
     }
 

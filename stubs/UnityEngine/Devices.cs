@@ -114,7 +114,6 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto
     }
 
     // A phone shows no cursor: setting one only keeps it.

@@ -224,7 +224,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopRoutines(mb, null);
-                CancelInvokes(mb, null);
+                CancelInvokes(mb);
             }
         }
 
@@ -298,9 +298,9 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.now + time, rate = rate });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
-            invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
+            invokes.RemoveAll(e => e.owner == (object)owner);
         }
 
         static void RunInvokes()
@@ -336,7 +336,7 @@ namespace UnityEngine
         internal static double now;
         internal static int frameCount;
 
-        public static float time
+        internal static float time
         {
             get { return (float)now; }
         }

@@ -126,12 +126,12 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -148,10 +148,10 @@ namespace UnityEngine
             Quaternion qx = new Quaternion((float)Math.Sin(x * r), 0f, 0f, (float)Math.Cos(x * r));
             Quaternion qy = new Quaternion(0f, (float)Math.Sin(y * r), 0f, (float)Math.Cos(y * r));
             Quaternion qz = new Quaternion(0f, 0f, (float)Math.Sin(z * r), (float)Math.Cos(z * r));
-            return qy * qx * qz;
+            return Multiply(Multiply(qy, qx), qz);
         }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b)
+        internal static Quaternion Multiply(Quaternion a, Quaternion b)
         {
             return new Quaternion(
                 a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -179,9 +179,9 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
+        internal float r;
+        internal float g;
+        internal float b;
         public float a;
 
         public Color(float r, float g, float b, float a)
@@ -214,12 +214,12 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x;
-        public float y;
+        internal float x;
+        internal float y;
         public float width;
         public float height;
 
-        public Rect(float x, float y, float width, float height)
+        internal Rect(float x, float y, float width, float height)
         {
             this.x = x;
             this.y = y;
@@ -235,7 +235,7 @@ namespace UnityEngine
         public const float Deg2Rad = (float)(Math.PI / 180.0);
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int v) { return Math.Abs(v); }
+        public static int Abs(int value) { return Math.Abs(value); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

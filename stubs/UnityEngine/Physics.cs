@@ -11,10 +11,10 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Vector3 origin;
-        public Vector3 direction;
+        internal Vector3 origin;
+        internal Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        internal Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
             this.direction = direction;
@@ -31,7 +31,7 @@ namespace UnityEngine
         public bool enabled = true;
         internal bool isTrigger;
 
-        public Collider()
+        internal Collider()
         {
             Physics.Hook();
         }
@@ -70,7 +70,7 @@ namespace UnityEngine
     {
         internal bool isTrigger;
 
-        public Collider2D()
+        internal Collider2D()
         {
             Physics.Hook();
         }
@@ -92,7 +92,7 @@ namespace UnityEngine
         internal Vector2 velocity;
         internal float drag;
 
-        public Rigidbody2D()
+        internal Rigidbody2D()
         {
             Physics.Hook();
         }

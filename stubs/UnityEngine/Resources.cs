@@ -125,7 +125,7 @@ namespace UnityEngine
         }
     }
 
-    public class TextAsset : Object
+    internal class TextAsset : Object
     {
         readonly string text;
 

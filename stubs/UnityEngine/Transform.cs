@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
-            _localRotation = _localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
+            _localRotation = Quaternion.Multiply(_localRotation, Quaternion.Euler(xAngle, yAngle, zAngle));
         }
 
         public Transform GetChild(int index)
@@ -102,16 +102,16 @@ namespace UnityEngine
             SetParent(p, true);
         }
 
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (ReferenceEquals(p, _parent))
+            if (ReferenceEquals(parent, _parent))
             {
                 return;
             }
             Vector3 world = position;
             Vector3 worldScale = lossyScale;
             bool was = gameObject.IsLiveActive;
-            AttachSilently(p);
+            AttachSilently(parent);
             if (worldPositionStays)
             {
                 position = world;

@@ -4,7 +4,7 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
+        internal BaseEventData(EventSystem eventSystem)
         {
         }
     }
@@ -13,12 +13,10 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        internal PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
@@ -43,12 +41,12 @@ namespace UnityEngine.EventSystems
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
+    internal interface IPointerDownHandler : IEventSystemHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    internal interface IPointerUpHandler : IEventSystemHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
@@ -73,7 +71,7 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public interface IScrollHandler : IEventSystemHandler
+    internal interface IScrollHandler : IEventSystemHandler
     {
         void OnScroll(PointerEventData eventData);
     }

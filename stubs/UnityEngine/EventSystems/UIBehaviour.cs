@@ -28,10 +28,5 @@ namespace UnityEngine.EventSystems
         {
             return gameObject.activeInHierarchy && EnabledSelf;
         }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 }

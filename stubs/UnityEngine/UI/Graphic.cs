@@ -9,12 +9,7 @@ namespace UnityEngine.UI
 {
     public enum CanvasUpdate
     {
-        Prelayout = 0,
-        Layout = 1,
-        PostLayout = 2,
-        PreRender = 3,
-        LatePreRender = 4,
-        MaxUpdateValue = 5
+        Prelayout = 0
     }
 
     public interface ICanvasElement
@@ -23,7 +18,6 @@ namespace UnityEngine.UI
         Transform transform { get; }
         void LayoutComplete();
         void GraphicUpdateComplete();
-        bool IsDestroyed();
     }
 
     public class VertexHelper

@@ -7,18 +7,14 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
-            Filled
+            Filled = 3
         }
 
         public enum FillMethod
         {
             Horizontal,
             Vertical,
-            Radial90,
-            Radial180,
-            Radial360
+            Radial360 = 4
         }
 
         [SerializeField]

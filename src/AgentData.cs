@@ -84,9 +84,9 @@ public abstract class AgentData
         Purchase = 1001,
         IceCream,
         HotDog,
-        Game = 1004,
-        Apartment = 1005,
-        Cultivation = 1006
+        Game,
+        Apartment,
+        Cultivation
     }
 
     public int templateID;

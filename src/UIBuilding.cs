@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -100,7 +99,13 @@ public class UIBuilding : UIBaseFullRect
         if (stat == UIMessageBoxBtnStat.ok)
         {
             // After building, the panel closes and the living-room panel opens on the top canvas.
-            SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.BuildRoom(_level, Enumerable.Range(0, StaticData.ROOM_LIMIT).First(i => SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.GetRoomData(i) == null), false);
+            // The room goes into the first free slot.
+            int index = 0;
+            while (null != SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.GetRoomData(index))
+            {
+                ++index;
+            }
+            SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.BuildRoom(_level, index, false);
             ShowButtons();
             _btnConfirm.interactable = CanBuild;
             SingletonMonoBehaviour<UIManager>.Instance.Command(UIManager.UIOperate.Hide, UIManager.UIType.Building, UIManager.CanvasType.CanvasNormal);

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The tutorial's speech box: Show puts up a step's text and calls back when the box is tapped.
-/// A step without text has nothing to read, so the box stays hidden and calls back at once.
 /// </summary>
 public class UITutorialDialog : MonoBehaviour
 {
@@ -23,11 +22,6 @@ public class UITutorialDialog : MonoBehaviour
     public void Show(bool useNormalBg, string text, UnityAction onFinished)
     {
         Clear();
-        if (string.IsNullOrEmpty(text))
-        {
-            onFinished();
-            return;
-        }
         _onFinished = onFinished;
         _text.text = text;
         Utility.SetActive(_normalBg, useNormalBg);

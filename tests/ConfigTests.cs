@@ -15,7 +15,7 @@ public class ConfigTests
     }
 
     [Fact]
-    public void InitLoadsEveryTable()
+    public void InitLoadsTheLodgersByIdWithTheirSexes()
     {
         var lua = LoadConfig();
         Assert.Equal(1, lua.GetCfgLodger(1).ID);

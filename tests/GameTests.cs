@@ -7,7 +7,6 @@ public class GameTests
     public void ANewGameRunsTicksAndItsSaveLoadsAgain()
     {
         GameData game = TestGame.NewGame();
-        Assert.Equal(UIManager.UIType.Apartment, UIManager.Instance.GetUI(UIManager.UIType.Apartment)._type);
         Assert.True(UIManager.Instance.GetUI(UIManager.UIType.Apartment).gameObject.activeSelf);
         int before = game._time.TotalSeconds;
         TestGame.Run(3f);

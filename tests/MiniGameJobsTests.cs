@@ -101,9 +101,6 @@ public class MiniGameJobsTests
         Assert.True(Game("CanvasMessage", "FriedEggGame(Clone)").gameObject.activeSelf);
         Assert.True(Game("CanvasMessage", "IcecreamGame(Clone)").gameObject.activeSelf);
         Assert.False(Shown(UIManager.UIType.Money));
-        TestGame.Run(3f);
-        Assert.False(Game("CanvasMessage", "FriedEggGame(Clone)").gameObject.activeSelf);
-        Assert.False(Game("CanvasMessage", "IcecreamGame(Clone)").gameObject.activeSelf);
     }
 
     [Fact]

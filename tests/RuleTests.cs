@@ -283,13 +283,12 @@ public class RuleTests
     }
 
     [Fact]
-    public void AnNfcBoatKeepsItsOwnCountAndLeavesTheNormalBoatsCountdownRunning()
+    public void AnNfcBoatLeavingLeavesTheNormalBoatAndItsCountdown()
     {
-        var boat = new CatBoatData { _intervalTime = 5, _nfcID = 7 };
-        boat.Amount = 9;
-        Assert.Equal(0, boat._amount);
+        var boat = new CatBoatData { _intervalTime = 5, _nfcID = 7, _appear = true };
         boat.Disappear();
-        Assert.False(boat.IsAppear);
+        Assert.Equal(0, boat._nfcID);
+        Assert.True(boat._appear);
         Assert.Equal(5, boat._intervalTime);
     }
 }

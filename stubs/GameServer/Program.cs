@@ -3,11 +3,10 @@
 // user/check JSON {"phone_num","code"}   -> {"status":200,"msg":""} or {"status":400,"msg":"wrong code"}
 // user/save  form phone_num, user_data   -> keeps the save, {"status":200,"msg":""}
 // user/read  JSON {"phone_num"}          -> the kept save as plain text (empty body when there is none)
-// Usage: GameServer [PORT [FOLDER]]; port 0 or absent picks a free port. FOLDER keeps saves on disk too.
+// Usage: GameServer [PORT]; port 0 or absent picks a free port.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -18,7 +17,6 @@ public static class Program
 {
     static readonly Dictionary<string, string> Codes = new Dictionary<string, string>();
     static readonly Dictionary<string, string> Saves = new Dictionary<string, string>();
-    static string folder;
 
     public static void Main(string[] args)
     {
@@ -29,11 +27,6 @@ public static class Program
             probe.Start();
             port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-        }
-        if (args.Length > 1)
-        {
-            folder = args[1];
-            Directory.CreateDirectory(folder);
         }
 
         var listener = new HttpListener();
@@ -93,14 +86,9 @@ public static class Program
             case "user/save":
                 fields.TryGetValue("user_data", out var data);
                 Saves[phone] = data ?? "";
-                if (folder != null)
-                    File.WriteAllText(Path.Combine(folder, Path.GetFileName(phone)), data ?? "");
                 return Reply(200, "");
             case "user/read":
-                if (Saves.TryGetValue(phone, out var save))
-                    return save;
-                var file = folder == null ? null : Path.Combine(folder, Path.GetFileName(phone));
-                return file != null && File.Exists(file) ? File.ReadAllText(file) : "";
+                return Saves.TryGetValue(phone, out var save) ? save : "";
         }
         return null;
     }
@@ -110,28 +98,14 @@ public static class Program
         return JsonSerializer.Serialize(new Dictionary<string, object> { ["status"] = status, ["msg"] = msg });
     }
 
-    // JSON body (RawData), url-encoded form or multipart form (AddField), as the request says.
+    // JSON body (RawData) or url-encoded form (AddField), as the request says.
     static Dictionary<string, string> ReadFields(HttpListenerRequest request)
     {
         string body;
         using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
             body = reader.ReadToEnd();
         var fields = new Dictionary<string, string>();
-        var type = request.ContentType ?? "";
-        if (type.StartsWith("multipart/form-data"))
-        {
-            var boundary = "--" + type.Substring(type.IndexOf("boundary=") + 9).Trim('"');
-            foreach (var part in body.Split(boundary).Skip(1))
-            {
-                int split = part.IndexOf("\r\n\r\n");
-                int nameAt = part.IndexOf("name=");
-                if (split < 0 || nameAt < 0 || nameAt > split)
-                    continue;
-                var name = part.Substring(nameAt + 5).Split(';', '\r')[0].Trim('"');
-                fields[name] = part.Substring(split + 4).TrimEnd('\r', '\n');
-            }
-        }
-        else if (body.TrimStart().StartsWith("{"))
+        if (body.TrimStart().StartsWith("{"))
         {
             foreach (var p in JsonDocument.Parse(body).RootElement.EnumerateObject())
                 fields[p.Name] = p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.ToString();

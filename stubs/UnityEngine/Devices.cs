@@ -1,7 +1,6 @@
 // Stand-in for Unity's input and screen (UnityEngine): Input, Touch, KeyCode, Screen, Cursor, CursorMode.
-// The host moves the pointer and presses keys through Input.SetPointer / Input.PressKey; the edges
-// they make (pressed or released this frame) are seen for one frame and cleared by EngineLoop.Tick.
-using System.Collections.Generic;
+// The host moves the pointer through Input.SetPointer; the edges it makes (pressed or released this
+// frame) are seen for one frame and cleared by EngineLoop.Tick. No key is ever pressed.
 
 namespace UnityEngine
 {
@@ -23,18 +22,17 @@ namespace UnityEngine
         private static bool _held;
         private static bool _downEdge;
         private static bool _upEdge;
-        private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool anyKeyDown
         {
-            get { return _downEdge || _keysDown.Count > 0; }
+            get { return _downEdge; }
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return _keysDown.Contains(key);
+            return false;
         }
 
         public static bool GetMouseButtonDown(int button)
@@ -69,13 +67,6 @@ namespace UnityEngine
             _held = down;
         }
 
-        // Host: a key pressed (and released) during the next frame.
-        public static void PressKey(KeyCode key)
-        {
-            Hook();
-            _keysDown.Add(key);
-        }
-
         // Subscribed again on each host call, so an EngineLoop.Reset that clears the event does no harm.
         private static void Hook()
         {
@@ -95,7 +86,6 @@ namespace UnityEngine
         {
             _downEdge = false;
             _upEdge = false;
-            _keysDown.Clear();
         }
     }
 

@@ -771,6 +771,11 @@ public class ApartmentData
         if (itemID > 0) Record.RecordPlaceItem(itemID);
     }
 
+    public ApartmentModuleData GetModuleData(int moduleID)
+    {
+        return _unlockedModules.Find(n => { return n.moduleID == moduleID; });
+    }
+
     public bool HaveItem(int item)
     {
         foreach (var module in _unlockedModules)

@@ -116,6 +116,30 @@ public class BagData
         }
     }
 
+    /// <summary>
+    /// Puts one reward where it belongs: a clerk joins, bag items go to the bag, bananas are
+    /// income. Other types are not kept.
+    /// </summary>
+    public void GetReward(BagItemData reward)
+    {
+        switch (reward._type)
+        {
+            case BagItemData.Type.Clerk:
+                SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkAdd(reward._id);
+                break;
+            case BagItemData.Type.Gift:
+            case BagItemData.Type.Equip:
+            case BagItemData.Type.Dress:
+                ChangeBagItem(reward._type, reward._id, reward._amount);
+                break;
+            case BagItemData.Type.Banana:
+                SingletonMonoBehaviour<GameManager>.Instance.game.Income(reward._amount);
+                break;
+            default:
+                break;
+        }
+    }
+
     public int GetFragmentAmount(BagItemData.Type type, int id)
     {
         foreach (BagItemData data in _fragments)

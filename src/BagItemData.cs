@@ -18,6 +18,7 @@ public class BagItemData
         Equip,
         Dress,
         Card,
-        Banana
+        Banana,
+        Item
     }
 }

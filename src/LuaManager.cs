@@ -2172,6 +2172,12 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 		public string refuse;	// 拒绝
 	}
 
+	public class CfgNotice : ConfigData
+	{
+		public string content;	// 公告内容，以'/'分页
+		public List<BagItemData> rewards;	// 奖励
+	}
+
 	public class CfgSmallGame : ConfigData
 	{
 		public int ID;	// 小游戏ID

@@ -37,6 +37,7 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         SupplierSelect = 14,
         AreaUnlock,
         AreaRoof,
+        PlaceManage,
 
         ClerkManage = 20,                       //20店员界面
 
@@ -79,11 +80,13 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
         NewLodger = 180,
         World = 190,
         Notice = 200,
+        LoginNotice = 201,
         AchiveMarry = 210,
         AchiveCard = 211,
         Achivement = 212,
 
         JoyGame = 220,
+        Reward = 230,
 
         ActivityEffect = 300,
 

@@ -83,6 +83,14 @@ public class LodgerJobsTests
         TestGame.Run(0.2f);
     }
 
+    // A tap on one of the Achive area's objects, reached from the world map's certificate.
+    static void TapInAchive(string name)
+    {
+        GameRenderManager.Instance.ShowArea(EnumArea.WorldMap);
+        TapWorld("Apartment/Area_WorldMap(Clone)/Certificate");
+        TapWorld("Apartment/Area_Achive(Clone)/" + name);
+    }
+
     // A random source that always draws the same point of its range.
     class FixedRandom : System.Random
     {
@@ -260,8 +268,7 @@ public class LodgerJobsTests
         RunUntil(() => !apt.IsWeddingTime(), 600);
         Assert.NotEqual(AgentData.State.WeddingMain, pair[1].state);
 
-        UIManager.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.AchiveMarry, UIManager.CanvasType.CanvasTop);
-        TestGame.Run(0.2f);
+        TapInAchive("MarryBook");
         Assert.Contains("喜结良缘", EventSystem.FindPath("CanvasTop/UIMarryBook(Clone)").GetComponent<UIMarryBook>()._content.text);
     }
 
@@ -283,7 +290,12 @@ public class LodgerJobsTests
         RunUntil(() => npc.Ariving && npc._areaCurrent == EnumArea.Hall, 600);
         Tap(npc);
         Assert.True(Shown(UIManager.UIType.WishLetter));
-        Assert.Contains(2001, apt._finishedLetterEventList);
+        Assert.Contains(3001, apt._finishedLetterEventList);
+        Assert.True(EventSystem.Click("CanvasTop/UIWishLetter(Clone)/BtnClose"));
+
+        UIManager.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.ColletionItem, UIManager.CanvasType.CanvasTop, 1);
+        Assert.True(EventSystem.Click("CanvasTop/UICollectionDetail(Clone)/Stories/3001"));
+        Assert.True(Shown(UIManager.UIType.WishLetter));
     }
 
     [Fact]
@@ -315,5 +327,26 @@ public class LodgerJobsTests
         Assert.True(EventSystem.Click(detail + "/Stories/102"));
         Assert.True(Shown(UIManager.UIType.Conversation));
         Assert.True(Active("CanvasTop/UIConversation(Clone)/BtnEnd"));
+    }
+
+    [Fact]
+    public void TheAchiveAreaOpensTheCardBookWhoseStoryCardReplaysItsStory()
+    {
+        NewGame();
+        game._bag.ChangeBagItem(BagItemData.Type.Card, 1, 1);
+        TapInAchive("CardBook");
+        string book = "CanvasTop/UICardBook(Clone)";
+        Assert.False(EventSystem.FindPath(book + "/Scroll/Viewport/Content/0/1/Empty").GetComponent<UnityEngine.UI.Image>().enabled);
+        Assert.True(EventSystem.FindPath(book + "/Scroll/Viewport/Content/1/2/Empty").GetComponent<UnityEngine.UI.Image>().enabled);
+
+        Assert.True(EventSystem.Click(book + "/Stories/Story102"));
+        Assert.True(Shown(UIManager.UIType.StoryDialog));
+        RunUntil(() => Active("CanvasTop/UIDialog(Clone)/Choice/Options/Option(Clone)"), 60);
+        Assert.True(EventSystem.Click("CanvasTop/UIDialog(Clone)/Choice/Options/Option(Clone)"));
+        RunUntil(() => !Shown(UIManager.UIType.StoryDialog), 60);
+        Assert.DoesNotContain(102, apt._finishedStoryEventList);
+
+        TapInAchive("Achivement");
+        Assert.Equal("成就尚未解锁", EventSystem.FindPath("CanvasMessage/UIMessageBox(Clone)/Frame/Content").GetComponent<UnityEngine.UI.Text>().text);
     }
 }

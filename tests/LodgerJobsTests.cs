@@ -347,6 +347,7 @@ public class LodgerJobsTests
         Assert.DoesNotContain(102, apt._finishedStoryEventList);
 
         TapInAchive("Achivement");
+        Assert.False(Shown(UIManager.UIType.Achivement));
         Assert.Equal("成就尚未解锁", EventSystem.FindPath("CanvasMessage/UIMessageBox(Clone)/Frame/Content").GetComponent<UnityEngine.UI.Text>().text);
     }
 }

@@ -246,7 +246,7 @@ public class UICatBoat : UIBaseFullRect, IPointerClickHandler
 
 			if (!flag)
 			{
-				GameManager.Instance.game._bag.ChangeBagItem(BagItemData.Type.Clerk,
+				GameManager.Instance.game._bag.ChangeFragment(BagItemData.Type.Clerk,
 					GameManager.Instance.game._catBoat._nfcID, StaticData.COMPOSE_COST[0]);
 			}
 		}

@@ -50,7 +50,10 @@ public class MiniGameJobsTests
         TestGame.Run(0.5f);
         Assert.Equal(7, game._catBoat._nfcID);
         Assert.False(Shown(UIManager.UIType.NFC));
-        Assert.True(Shown(UIManager.UIType.World));
+        Assert.False(Shown(UIManager.UIType.World));
+        UIManager.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.CatBoat, UIManager.CanvasType.CanvasTop);
+        Assert.Contains(game._bag._fragments, f => f._type == BagItemData.Type.Clerk && f._id == 7 && f._amount == StaticData.COMPOSE_COST[0]);
+        UIManager.Instance.Command(UIManager.UIOperate.Hide, UIManager.UIType.CatBoat, UIManager.CanvasType.CanvasTop);
         Area(EnumArea.Hall).transform.Find("Normal/NFC").GetComponent<ElementNFCRender>().OnClick();
         Assert.Equal("港口里已经停靠了猫船了哦，要空出来才能召唤呢", MessageText());
         Assert.False(Shown(UIManager.UIType.NFC));

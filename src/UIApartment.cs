@@ -352,7 +352,7 @@ public class UIApartment : UIBaseFullRect
         }
         else
             UIManager.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.MessageBox,
-            UIManager.CanvasType.CanvasMessage, "找不到指定的故事事件:" + value);
+            UIManager.CanvasType.CanvasMessage, "找不到指定的故事事件:" + value, UIMessageBoxBtnStat.ok, null);
     }
     public void OnWorldEventClick()
     {
@@ -373,7 +373,7 @@ public class UIApartment : UIBaseFullRect
         }
         else
             UIManager.Instance.Command(UIManager.UIOperate.Show, UIManager.UIType.MessageBox,
-            UIManager.CanvasType.CanvasMessage, "找不到指定的世界事件:" + value);
+            UIManager.CanvasType.CanvasMessage, "找不到指定的世界事件:" + value, UIMessageBoxBtnStat.ok, null);
     }
     /// <summary>
     /// Moving the creation stamp back by an hour before fast-forwarding keeps the time since

@@ -252,6 +252,9 @@ public class EventJobsTests
         }
         Assert.True(cheat.activeSelf);
         Click(Setting + "BtnClose");
+        Assert.True(EventSystem.Type("CanvasNormal/UIApartment(Clone)/Cheat/World", "99"));
+        Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnWorld");
+        Assert.Equal("找不到指定的世界事件:99", ((UIMessageBox)UIManager.Instance.GetUI(UIManager.UIType.MessageBox))._content.text);
 
         float money = game.Money;
         Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnMoneyAdd");

@@ -213,7 +213,7 @@ public class GameData
                 // Only a net gain is cut. The player keeps offlineCOEF of it, taken from the room
                 // config indexed by the current room count, so that index must exist in
                 // _cfgCommonRoom. For example, a gain of 1000 with offlineCOEF 0.6 expends 400.
-                Expend((Money - oldTotal) * (1-SingletonMonoBehaviour<LuaManager>.Instance._cfgCommonRoom[SingletonMonoBehaviour<GameManager>.Instance.game.Apartment._rooms.Count].offlineCOEF));
+                Expend((float)Math.Round((Money - oldTotal) * (1-SingletonMonoBehaviour<LuaManager>.Instance._cfgCommonRoom[SingletonMonoBehaviour<GameManager>.Instance.game.Apartment._rooms.Count].offlineCOEF)));
             }
             // This is re-read after the cut, so the report shows the net amount kept. Changes
             // within plus or minus 1 produce no report.

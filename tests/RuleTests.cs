@@ -135,8 +135,8 @@ public class RuleTests
         int money = game.Money;
         GameManager.Instance.QuickPlay(5 * 3600 - game._time.TodaySeconds + 60);
         Assert.NotSame(shop, game._shopData);
-        // The stock sold while away (80) is cut to the one room's offline share (0.8; float rounding may keep one more).
-        Assert.InRange(game.Money - money, 64, 65);
+        // The stock sold while away (80) is cut to the one room's offline share (0.8).
+        Assert.Equal(64, game.Money - money);
 
         int time = game._time.TotalSeconds;
         int freeze = LuaManager.Instance._cfgCommonMisc.OFFLINE_FREEZE_TIME;

@@ -162,11 +162,15 @@ public class ApartmentJobsTests
         GameRenderManager.Instance._apartment.GetArea(EnumArea.Hall).ExitToLiving();
         UILivingRoom list = UI<UILivingRoom>(UIManager.UIType.LivingRoom);
         Assert.False(list._ladder.gameObject.activeSelf);
+        System.Func<int, bool> offersUnlock = i => list._rooms[i].transform.Find("BtnUnlock").gameObject.activeSelf;
+        Assert.False(offersUnlock(0));
 
         for (int i = 1; i < 5; i++)
         {
+            Assert.True(offersUnlock(i));
             list._rooms[i].OnUnlockClick();
             Assert.True(EventSystem.Click(Ok));
+            Assert.False(offersUnlock(i));
         }
         Assert.Equal(0, game.Money);
         Assert.Equal(new[] { 1, 1, 2, 2, 3 }, Enumerable.Range(0, 5).Select(i => game.Apartment.GetRoomData(i).Level));

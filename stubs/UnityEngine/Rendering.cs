@@ -165,10 +165,21 @@ namespace UnityEngine
     }
 
     // No controller is here: a state's tag is its name, and a prefab may name the first state ("_state").
+    // The plainest clip: a state the prefab names ("_clips") sets the objects it lists active or inactive.
     public class Animator : Behaviour
     {
+        [Serializable]
+        private class Clip
+        {
+            public string state;
+            public GameObject[] show;
+            public GameObject[] hide;
+        }
+
         [SerializeField]
         private string _state = "";
+        [SerializeField]
+        private Clip[] _clips;
         private string _firstState;
 
         public float speed { get; set; } = 1f;
@@ -182,6 +193,14 @@ namespace UnityEngine
         {
             _firstState ??= _state;
             _state = stateName;
+            foreach (Clip clip in _clips ?? new Clip[0])
+            {
+                if (clip.state == stateName)
+                {
+                    Array.ForEach(clip.show ?? new GameObject[0], go => go.SetActive(true));
+                    Array.ForEach(clip.hide ?? new GameObject[0], go => go.SetActive(false));
+                }
+            }
         }
 
         public void Rebind()

@@ -24,6 +24,7 @@ public class ApartmentData
 
     public int _visitNumbers;
     public int _stopWorkDays;
+    public int _supplierID;
 
     public Dictionary<int, AgentClerkData> _clerks;
     public Dictionary<int, AgentLodgerData> _lodgers;

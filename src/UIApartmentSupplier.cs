@@ -21,7 +21,7 @@ public class UIApartmentSupplier : UIBaseFullRect
         // Runs from 1 to Count, so every access uses i - 1 to stay inside the list.
         for (int i = 1; i <= _selections.Count; i++)
         {
-            bool isCurrent = false;
+            bool isCurrent = SingletonMonoBehaviour<GameManager>.Instance.game.Apartment._supplierID == i;
             _selections[i - 1].interactable = !isCurrent;
             if (isCurrent)
             {
@@ -32,6 +32,7 @@ public class UIApartmentSupplier : UIBaseFullRect
 
     public void SelectSupplier(int id)
     {
+        SingletonMonoBehaviour<GameManager>.Instance.game.Apartment._supplierID = id;
         RefreshPanel();
     }
 

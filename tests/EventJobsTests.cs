@@ -81,6 +81,7 @@ public class EventJobsTests
         Assert.True(Shown(UIManager.UIType.SupplierSelect));
         Click("CanvasTop/UIApartmentSupplier(Clone)/Supplier2");
         Assert.True(Shown(UIManager.UIType.SupplierSelect));
+        Assert.False(EventSystem.Click("CanvasTop/UIApartmentSupplier(Clone)/Supplier2"));
         Click("CanvasTop/UIApartmentSupplier(Clone)/BtnClose");
         Assert.False(Shown(UIManager.UIType.SupplierSelect));
     }

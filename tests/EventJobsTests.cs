@@ -81,6 +81,7 @@ public class EventJobsTests
         Assert.True(Shown(UIManager.UIType.SupplierSelect));
         Click("CanvasTop/UIApartmentSupplier(Clone)/Supplier2");
         Assert.True(Shown(UIManager.UIType.SupplierSelect));
+        Assert.False(EventSystem.Click("CanvasTop/UIApartmentSupplier(Clone)/Supplier2"));
         Click("CanvasTop/UIApartmentSupplier(Clone)/BtnClose");
         Assert.False(Shown(UIManager.UIType.SupplierSelect));
     }
@@ -252,6 +253,9 @@ public class EventJobsTests
         }
         Assert.True(cheat.activeSelf);
         Click(Setting + "BtnClose");
+        Assert.True(EventSystem.Type("CanvasNormal/UIApartment(Clone)/Cheat/World", "99"));
+        Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnWorld");
+        Assert.Equal("找不到指定的世界事件:99", ((UIMessageBox)UIManager.Instance.GetUI(UIManager.UIType.MessageBox))._content.text);
 
         float money = game.Money;
         Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnMoneyAdd");

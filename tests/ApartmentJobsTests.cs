@@ -139,6 +139,9 @@ public class ApartmentJobsTests
         Assert.Equal(EnumArea.Joy, apartment.CurrentAreaType);
         apartment.CurrentArea.ExitToHall();
         Assert.Equal(EnumArea.Hall, apartment.CurrentAreaType);
+        Tap(apartment.CurrentArea.transform.Find("Normal/DoorGym").gameObject);
+        Assert.Equal(EnumArea.Gym, apartment.CurrentAreaType);
+        apartment.CurrentArea.ExitToHall();
 
         // A swipe to the left shows the neighbour on the right.
         Input.SetPointer(new Vector3(900, 900, 0), true);

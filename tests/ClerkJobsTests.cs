@@ -57,6 +57,7 @@ public class ClerkJobsTests
         Click("CanvasNormal/UIApartment(Clone)/PanelMenuOut/BtnClerk");
         Assert.True(EventSystem.Drag(Manage + "Clerks/1", new Vector2(200, 1500)));
         Assert.Equal(ApartmentData.WorkType.None, apartment.ClerkGet(1)._work);
+        Assert.Equal(apartment.ClerkGet(1).Name, GameObject.Find(Manage + "Dialog/Single/Agent/Name").GetComponent<UnityEngine.UI.Text>().text);
         Click(Manage + "Dialog/BtnConfirm");
         Assert.Equal(ApartmentData.WorkType.Solicit, apartment.ClerkGet(1)._work);
         Click(Manage + "BtnClose");
@@ -154,6 +155,14 @@ public class ClerkJobsTests
         Assert.Equal(1, game._bag.GetBagItemAmount(BagItemData.Type.Card, 1));
         Click(station + "Result/Start/BtnGift");
         Click(station + "Result/Card/BtnNext");
+        // Each card dealt shows its own reward, and each reward is in the bag.
+        Transform dealt = GameObject.Find(station + "Result/Rewards").transform;
+        string[] names = { LuaManager.Instance.GetCfgGift(41).name, LuaManager.Instance.GetCfgExploreEquip(1).name, LuaManager.Instance.GetCfgExploreDress(1001).name };
+        for (int i = 0; i < dealt.childCount; i++)
+        {
+            Assert.Contains(dealt.GetChild(i).Find("Other/Name").GetComponent<UnityEngine.UI.Text>().text, names);
+        }
+        Assert.Equal(dealt.childCount, game._bag._gifts.Concat(game._bag._equips).Concat(game._bag._dresses).Sum(b => b._amount));
         Click(station + "Result/Reward/Take/BtnTakeAll");
         TestGame.Run(5f);
         Click(station + "Result/Finish/BtnFinish");
@@ -255,6 +264,7 @@ public class ClerkJobsTests
         Click(bag + "ComposeResult/BtnOk");
 
         Click(bag + "TabGift");
+        Assert.Equal("巧克力", GameObject.Find(bag + "GiftPanel/0/Name").GetComponent<UnityEngine.UI.Text>().text);
         Click(bag + "GiftPanel/0");
         Assert.Equal("巧克力", GameObject.Find("CanvasTop/UIItemDetail(Clone)/Gift/_name").GetComponent<UnityEngine.UI.Text>().text);
     }

@@ -65,6 +65,7 @@ public class EventJobsTests
         Assert.Equal(300, game.Money);
         Assert.EndsWith("_1", game._shopData[0]);
         Assert.Equal(before + 1, game._bag.GetBagItemAmount(type, int.Parse(item[1])));
+        Assert.Equal("x" + (before + 1), GameObject.Find("CanvasTop/UIPhoneShopping(Clone)/Scroll/Viewport/Content/0/Amount").GetComponent<UnityEngine.UI.Text>().text);
 
         // The next item is for sale, but 300 is short of the price: the button stays off.
         Click("CanvasTop/UIPhoneShopping(Clone)/Scroll/Viewport/Content/1");
@@ -104,6 +105,7 @@ public class EventJobsTests
         Assert.True(Shown(UIManager.UIType.Notice));
         Assert.All(game.Apartment._notices, n => Assert.True(n._read));
         Assert.NotEqual("", GameObject.Find("CanvasTop/UINotice(Clone)/Scroll/Content/Notice0/Text").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.False(GameObject.Find("CanvasTop/UINotice(Clone)/Scroll/Content/Notice0").GetComponent<UINoticeItem>()._lodger1.gameObject.activeInHierarchy);
 
         for (int i = 0; i < 6; i++)
         {
@@ -136,6 +138,11 @@ public class EventJobsTests
         Assert.False(Shown(UIManager.UIType.WorldConversation));
         TestGame.Run(5f);
         Assert.Null(game.Apartment.NPCGet(1));
+
+        // A warning event is checked every game minute: the first thief brings it.
+        game.Apartment.Record._totalThiefEvents = 1;
+        GameManager.Instance.QuickPlay(60);
+        Assert.Equal(1002, game.Apartment._activedWorldEvent);
     }
 
     [Fact]
@@ -262,6 +269,8 @@ public class EventJobsTests
         Assert.True(EventSystem.Type("CanvasNormal/UIApartment(Clone)/Cheat/GiftID", "1"));
         Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnGift");
         Assert.Equal(1, game._bag.GetBagItemAmount(BagItemData.Type.Gift, 1));
+        Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnAllEquips");
+        Assert.Equal(1, game._bag.GetBagItemAmount(BagItemData.Type.Equip, 2));
         Click("CanvasNormal/UIApartment(Clone)/Cheat/BtnHide");
         Assert.False(cheat.activeSelf);
     }

@@ -191,6 +191,9 @@ public class MiniGameJobsTests
         Assert.Null(Game("CanvasMessage", "FootballGame(Clone)"));
         Assert.True(Shown(UIManager.UIType.Money));
         Assert.False(GameManager.Instance.smallGaming);
+        game.ApartmentChangeItem(6, 14);
+        menu.OnShoppingClick();
+        Assert.True(Shown(UIManager.UIType.NFC_PhoneShopping));
     }
 
     [Fact]

@@ -61,12 +61,29 @@ public class ClerkJobsTests
         Assert.Equal(ApartmentData.WorkType.Solicit, apartment.ClerkGet(1)._work);
         Click(Manage + "BtnClose");
 
-        // The activity post, once its effect unlocks it, taken as the screen's confirm does.
-        ActionManager.TakeEffect(EnumEffect.UnlockWorkPosition, new float[] { (float)ApartmentData.WorkType.Activity });
-        apartment.SetClerkWork(2, ApartmentData.WorkType.Activity);
+        // Lodger 1's story opens the activity post, the third in the screen, where clerk 2 is dragged.
+        Play(10 * 60);
+        AgentLodgerData l1 = apartment.LodgerGet(1);
+        TapAgent(l1);
+        TestGame.Run(10f, 1f);
+        for (int i = 0; i < 900 && l1.IsHint() != AgentData.HintType.Story; i++)
+        {
+            TestGame.Run(1f, 0.25f);
+        }
+        TapAgent(l1);
+        TestGame.Run(10f);
+        Click("CanvasTop/UIConversation(Clone)/Choice/Options/0");
+        TestGame.Run(10f);
+        Click("CanvasTop/UIConversation(Clone)/BtnClose");
+        Click("CanvasNormal/UIApartment(Clone)/PanelMenuIn/BtnMenuOpen");
+        Click("CanvasNormal/UIApartment(Clone)/PanelMenuOut/BtnClerk");
+        Assert.True(EventSystem.Drag(Manage + "Clerks/2", new Vector2(800, 1500)));
+        Click(Manage + "Dialog/BtnConfirm");
+        Assert.Equal(ApartmentData.WorkType.Activity, apartment.ClerkGet(2)._work);
+        Click(Manage + "BtnClose");
         Play(10 * 60);
         apartment.LodgerIn(2);
-        AgentLodgerData l1 = apartment.GetAllLodgers().Values.First(), l2 = apartment.LodgerGet(2);
+        AgentLodgerData l2 = apartment.LodgerGet(2);
         Assert.NotSame(l1, l2);
         int relation = l1.GetRelation(2);
         AgentClerkData clerk = apartment.ClerkGet(2);

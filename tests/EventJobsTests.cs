@@ -128,14 +128,25 @@ public class EventJobsTests
         npc.OnAgentClick();
         Assert.True(Shown(UIManager.UIType.WorldConversation));
 
+        // The second option, then the dialogue's actions: the choice recorded, the fee, the world map.
+        TestGame.Run(5f);
+        Click("CanvasTop/UIWorldConversation(Clone)/Choice/Options/Option(Clone)#2");
+        int money = game.Money;
         TestGame.Run(15f);
         Assert.Equal(0, game.Apartment._activedWorldEvent);
         Assert.Contains(1001, game.Apartment._finishedWorldEventList);
-        Assert.Contains(game.Apartment.GetAllWorldRecord(), r => r.eventID == 1001);
+        Assert.Equal(2, game.Apartment.GetAllWorldRecord().Single(r => r.eventID == 1001).choice);
+        Assert.Equal(money + 10, game.Money);
         Click("CanvasTop/UIWorldConversation(Clone)/BtnClose");
         Assert.False(Shown(UIManager.UIType.WorldConversation));
         TestGame.Run(5f);
         Assert.Null(game.Apartment.NPCGet(1));
+
+        // The hall's world-map door leads to the world map.
+        GameRenderManager.Instance.ShowArea(EnumArea.Hall);
+        TestGame.Run(0.5f);
+        Tap("Apartment/Area_Hall(Clone)/WorldMapAccess");
+        Assert.Equal(EnumArea.WorldMap, GameRenderManager.Instance._apartment.CurrentAreaType);
     }
 
     [Fact]

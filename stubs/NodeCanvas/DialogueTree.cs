@@ -10,12 +10,17 @@
 //   L <label>                                                a label for the entry that follows
 //   J <label>                                                go on at <label>
 //   E                                                        the dialogue ends here
+//   A <Type>.<Method> [<arg> ...]                            an action: when the dialogue reaches it, the game's static
+//                                                            method is called by reflection with the arguments (each an
+//                                                            enum name or a number; a last array parameter takes the
+//                                                            rest), e.g. A ActionManager.TakeEffect UnlockWorkPosition 2
 //
 // Entries run in file order and the dialogue ends after the last one. "\n" in a text is a line break.
-// allNodes holds the S and C entries in file order.
+// allNodes holds the S, C and A entries in file order.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using NodeCanvas.Framework;
 using UnityEngine;
 
@@ -54,6 +59,47 @@ namespace NodeCanvas.DialogueTrees
         internal float availableTime;
         internal bool showLastStatement;
         internal bool isImage;
+    }
+
+    internal class ActionNode : Node
+    {
+        internal string[] words;
+
+        internal void Run()
+        {
+            int dot = words[1].LastIndexOf('.');
+            Type type = null;
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                type = type ?? assembly.GetType(words[1].Substring(0, dot));
+            }
+            MethodInfo method = type.GetMethod(words[1].Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] args = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                Type t = parameters[i].ParameterType;
+                if (t.IsArray && i == parameters.Length - 1)
+                {
+                    Array rest = Array.CreateInstance(t.GetElementType(), Math.Max(0, words.Length - 2 - i));
+                    for (int j = 0; j < rest.Length; j++)
+                    {
+                        rest.SetValue(Value(t.GetElementType(), words[2 + i + j]), j);
+                    }
+                    args[i] = rest;
+                }
+                else
+                {
+                    args[i] = Value(t, words[2 + i]);
+                }
+            }
+            method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
+        }
+
+        private static object Value(Type type, string word)
+        {
+            return type.IsEnum ? Enum.Parse(type, word) : Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+        }
     }
 
     public class SubtitlesRequestInfo
@@ -194,6 +240,11 @@ namespace NodeCanvas.DialogueTrees
                         }
                         entries.Add(choice);
                         allNodes.Add(choice);
+                        break;
+                    case "A":
+                        ActionNode action = new ActionNode { words = words };
+                        entries.Add(action);
+                        allNodes.Add(action);
                         break;
                     case "O":
                         choice.options.Add(new Statement { text = body });

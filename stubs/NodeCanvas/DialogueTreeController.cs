@@ -1,5 +1,6 @@
 // Stand-in for NodeCanvas's DialogueTreeController (NodeCanvas.DialogueTrees): walks its graph,
-// raising DialogueTree's static events; a request's Continue/SelectOption moves it on (once).
+// raising DialogueTree's static events; a request's Continue/SelectOption moves it on (once);
+// an action runs and moves it on at once.
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 
@@ -42,6 +43,16 @@ namespace NodeCanvas.DialogueTrees
                 return;
             }
             Node node = tree.allNodes[index];
+            ActionNode action = node as ActionNode;
+            if (action != null)
+            {
+                action.Run();
+                if (step == _step)
+                {
+                    Enter(node.next);
+                }
+                return;
+            }
             StatementNode statementNode = node as StatementNode;
             if (statementNode != null)
             {

@@ -1,5 +1,6 @@
 // Stand-in for Unity's CanvasScaler, GridLayoutGroup and VerticalLayoutGroup (UnityEngine.UI): their
-// settings as plain state; they scale and arrange nothing.
+// settings as plain state; a GridLayoutGroup lays its active children out in one row of cells each
+// frame, the others scale and arrange nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -72,6 +73,19 @@ namespace UnityEngine.UI
         {
             get { return m_Spacing; }
             set { m_Spacing = value; }
+        }
+
+        private void LateUpdate()
+        {
+            int cell = 0;
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                Transform child = transform.GetChild(i);
+                if (child.gameObject.activeSelf)
+                {
+                    child.localPosition = new Vector3(cell++ * (m_CellSize.x + m_Spacing.x), 0f, 0f);
+                }
+            }
         }
     }
 

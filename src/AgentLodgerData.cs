@@ -450,7 +450,7 @@ public class AgentLodgerData : AgentData
                 {
                     // If the scheduled behavior fails its conditions, fall back to the alternative
                     // the lookup returned. On the wish or visit paths outBehavior stays null.
-                    if (outBehavior._behavior != _behavior)
+                    if (outBehavior != null && outBehavior._behavior != _behavior)
                     {
                         _behavior = outBehavior._behavior;
                         SetState(State.Normal, finalState);

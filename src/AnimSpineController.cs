@@ -21,9 +21,9 @@ public class AnimSpineController : AnimationController
             if(_clickCounter <= 0)
             {
                 var action = Action;
-                // Setting Action to Click first stops PlayAnim from skipping the restore when the
+                // Setting _currentAnim to Click first stops PlayAnim from skipping the restore when the
                 // action is unchanged.
-                Action = AgentData.Action.Click;
+                _currentAnim = AgentData.Action.Click;
                 PlayAnim(action);
             }
         }

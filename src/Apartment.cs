@@ -420,9 +420,8 @@ public class Apartment : MonoBehaviour
             return;
         }
 
-        // This reads touch 0, so it assumes a touch input is present when the mouse button goes
-        // down.
-        if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+        // This reads touch 0 when a touch is present, otherwise the mouse pointer.
+        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
             return;
 
 

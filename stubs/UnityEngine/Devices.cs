@@ -25,6 +25,11 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
+        public static int touchCount
+        {
+            get { return _held ? 1 : 0; }
+        }
+
         public static bool anyKeyDown
         {
             get { return _downEdge; }

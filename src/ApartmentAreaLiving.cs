@@ -135,9 +135,9 @@ public class ApartmentAreaLiving : ApartmentArea
                 AgentLodgerData visitor = null;
                 foreach(var l in GameManager.Instance.game.Apartment.GetAllLodgers())
                 {
-                    // The visitor is the first lodger whose visit parameter points at the owner's
+                    // The visitor is the first other lodger whose visit parameter points at the owner's
                     // template ID.
-                    if (l.Value._visitParam == this._roomOwner.templateID)
+                    if (l.Value._visitParam == this._roomOwner.templateID && l.Value.templateID != this._roomOwner.templateID)
                     {
                         visitor = l.Value;
                         break;

@@ -243,6 +243,7 @@ public class ApartmentAreaModule : MonoBehaviour, GameRender
     public void ClearItem()
     {
         Utility.SetActive(this._texture.gameObject, false);
+        this.DropMoney = false;
     }
     #endregion
 
@@ -260,7 +261,7 @@ public class ApartmentAreaModule : MonoBehaviour, GameRender
         {
             // 是点击了货柜
             var cfg = LuaManager.Instance.GetCfgModuleItem(this._data.itemID);
-            if (cfg.effect == EnumItemEffect.MoneyAdd)
+            if (null != cfg && cfg.effect == EnumItemEffect.MoneyAdd)
             {
                 GameManager.Instance.game.Income(cfg.param);
                 AudioManager.Instance.PlayAudioEffect(AudioNameEnum.CollectMoney);

@@ -60,7 +60,7 @@ public class ApartmentAreaStation : ApartmentArea
     private void Update()
     {
         var game = GameManager.Instance.game;
-        if (game._explore._tutorialFinished)
+        if (game != null && game._explore._tutorialFinished)
         {
             var timer = GameManager.Instance.game._explore._timer;
             // A positive current car means a car is waiting, so the countdown shows departure;
@@ -86,7 +86,7 @@ public class ApartmentAreaStation : ApartmentArea
         this._car.transform.localPosition = new Vector3(_comeX, this._posY);
 
         // Slides the car in from _comeX to x 0 over two seconds.
-        this._car.transform.DOMoveX(0, 2);
+        this._car.transform.DOLocalMoveX(0, 2);
     }
     /// <summary>
     /// 汽车离站
@@ -98,7 +98,7 @@ public class ApartmentAreaStation : ApartmentArea
 
         // After driving out, the car is parked back at the arrival start point, ready for the next
         // arrival.
-        this._car.transform.DOMoveX(_leaveX, 2).onComplete = () =>
+        this._car.transform.DOLocalMoveX(_leaveX, 2).onComplete = () =>
         {
             this._car.transform.localPosition = new Vector3(_comeX, this._posY);
 

@@ -17,6 +17,17 @@ namespace DG.Tweening
             });
         }
 
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
+        {
+            float start = 0f;
+            return TweenManager.Add(new Tweener(), target, duration, () => start = target.localPosition.x, p =>
+            {
+                Vector3 pos = target.localPosition;
+                pos.x = start + (endValue - start) * p;
+                target.localPosition = pos;
+            });
+        }
+
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);

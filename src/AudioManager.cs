@@ -340,8 +340,8 @@ public class AudioManager : SingletonSpawningMonoBehaviour<AudioManager>
         AudioSource temp = null;
         if (_allMusicSourcePlayingPoolDic.TryGetValue(name, out temp))
         {
-            // A source that is already playing is not restarted; its volume is set to 0 and its
-            // name to the new base volume.
+            // A source that is already playing is not restarted; its name is set to the new base
+            // volume and its volume is recomputed from it.
             if (temp.isPlaying)
             {
                 temp.loop = isLoop;
@@ -350,7 +350,7 @@ public class AudioManager : SingletonSpawningMonoBehaviour<AudioManager>
                 float defaultVolumeTemp = GetDefaultVolume(temp);
                 float musicVolume = PlayMusicVolume;
                 float playMasterVolume = PlayMasterVolume;
-                temp.volume = 0f;
+                temp.volume = defaultVolumeTemp * musicVolume * playMasterVolume;
                 return;
             }
         }

@@ -48,14 +48,12 @@ public class ConfigData
                         // field unchanged.
                         if (luaTable2.Length != 0)
                         {
-                            // Array size comes from Length, but GetKeys enumerates every key.
-                            // Extra hash keys would overrun the array.
+                            // Array size comes from Length, and only the array part (indices
+                            // 1..Length) is read; hash keys are ignored.
                             object[] array = new object[luaTable2.Length];
-                            int num = 0;
-                            foreach (object key in luaTable2.GetKeys())
+                            for (int num = 0; num < array.Length; num++)
                             {
-                                luaTable2.Get(key, out array[num]);
-                                num++;
+                                luaTable2.Get(num + 1, out array[num]);
                             }
                             if (fieldInfo.FieldType == typeof(int[]))
                             {

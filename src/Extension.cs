@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -14,7 +15,7 @@ public static class Extension
     {
         StringBuilder _sb = new StringBuilder();
         _sb.Append("{");
-        _sb.AppendFormat("x={0}, y={1}, z={2},", _v3.x, _v3.y, _v3.z);
+        _sb.AppendFormat(CultureInfo.InvariantCulture, "x={0}, y={1}, z={2},", _v3.x, _v3.y, _v3.z);
         _sb.Append("}");
         return _sb.ToString();
     }
@@ -23,7 +24,7 @@ public static class Extension
     {
         StringBuilder _sb = new StringBuilder();
         _sb.Append("{");
-        _sb.AppendFormat("x={0}, y={1},", _v2.x, _v2.y);
+        _sb.AppendFormat(CultureInfo.InvariantCulture, "x={0}, y={1},", _v2.x, _v2.y);
         _sb.Append("}");
         return _sb.ToString();
     }
@@ -31,7 +32,7 @@ public static class Extension
     {
         StringBuilder _sb = new StringBuilder();
         _sb.Append("{");
-        _sb.AppendFormat("\"x\":{0}, \"y\":{1}, \"z\":{2}", _v3.x, _v3.y, _v3.z);
+        _sb.AppendFormat(CultureInfo.InvariantCulture, "\"x\":{0}, \"y\":{1}, \"z\":{2}", _v3.x, _v3.y, _v3.z);
         _sb.Append("}");
         return _sb.ToString();
     }
@@ -40,7 +41,7 @@ public static class Extension
     {
         StringBuilder _sb = new StringBuilder();
         _sb.Append("{");
-        _sb.AppendFormat("\"x\":{0}, \"y\":{1}", _v2.x, _v2.y);
+        _sb.AppendFormat(CultureInfo.InvariantCulture, "\"x\":{0}, \"y\":{1}", _v2.x, _v2.y);
         _sb.Append("}");
         return _sb.ToString();
     }
@@ -56,8 +57,8 @@ public static class Extension
         float _offsetPivotX = (_rtf.pivot.x - _newPivot.x);
         float _offsetPivotY = (_rtf.pivot.y - _newPivot.y);
         Vector3 _localPos = _rtf.localPosition;
-        _localPos.x = _localPos.x - _offsetPivotX * _rtf.sizeDelta.x;
-        _localPos.y = _localPos.y - _offsetPivotY * _rtf.sizeDelta.y;
+        _localPos.x = _localPos.x - _offsetPivotX * _rtf.rect.width;
+        _localPos.y = _localPos.y - _offsetPivotY * _rtf.rect.height;
         _rtf.localPosition = _localPos;
         _rtf.pivot = _newPivot;
     }
@@ -214,18 +215,24 @@ public static class Extension
         string subDirectoryName = string.Empty;
         string directory = fullDirectoryPath;
         List<string> toBeCreatedDirectory = new List<string>(0);
+        char[] separators = { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
         // Walks up toward the root, collecting missing folder names from deepest to shallowest.
         while (!Directory.Exists(directory))//如果目录不存在，则添加
         {
             // One trailing separator is removed so it does not produce an empty name.
-            if (directory.LastIndexOf(Path.DirectorySeparatorChar) == directory.Length - 1)
+            if (directory.LastIndexOfAny(separators) == directory.Length - 1)
             {
                 directory = directory.Substring(0, directory.Length - 1);  
             }
-            int lastIndexDirectorySeparatorChar = directory.LastIndexOf(Path.DirectorySeparatorChar);
+            int lastIndexDirectorySeparatorChar = directory.LastIndexOfAny(separators);
             subDirectoryName = directory.Substring(lastIndexDirectorySeparatorChar + 1, directory.Length - (lastIndexDirectorySeparatorChar+1));
             toBeCreatedDirectory.Add(subDirectoryName);
-            // If the path has no separator, the index is -1 and Substring throws.
+            // If the path has no separator, the rest is relative to the current folder.
+            if (lastIndexDirectorySeparatorChar < 0)
+            {
+                directory = string.Empty;
+                break;
+            }
             directory = directory.Substring(0, lastIndexDirectorySeparatorChar);
         }
         // Creates the folders parent-first by popping from the end of the list.
@@ -234,7 +241,7 @@ public static class Extension
             int count = toBeCreatedDirectory.Count - 1;
             subDirectoryName = toBeCreatedDirectory[count];
             toBeCreatedDirectory.RemoveAt(count);
-            directory = directory + Path.DirectorySeparatorChar + subDirectoryName;
+            directory = directory.Length == 0 ? subDirectoryName : directory + Path.DirectorySeparatorChar + subDirectoryName;
             Directory.CreateDirectory(directory);
         }
     }

@@ -79,9 +79,9 @@ public class GameMap
 		// Corner of tile (0,0), found by moving half a tile down and left from its center. The
 		// columns are scanned along world x to get y, and the rows along world y to get x.
 		Vector3 startPosition = GetMapPosition(_mapData.factor, len1, len2, 0, 0) - new Vector3(_mapData.factor / 2, _mapData.factor / 2);
-		// The scan stops at len2 - 1, and a position outside the grid falls back to index 0. So
+		// The scan covers every column and row, and a position outside the grid falls back to index 0. So
 		// the result is never null, but it may be a clamped tile.
-		for(int i = 0; i < len2 - 1; i++)
+		for(int i = 0; i < len2; i++)
         {
 			if(startPosition.x + i * _mapData.factor <= position.x && startPosition.x + (i + 1) * _mapData.factor >= position.x)
             {
@@ -90,7 +90,7 @@ public class GameMap
 			}
         }
 
-		for (int i = 0; i < len1 - 1; i++)
+		for (int i = 0; i < len1; i++)
 		{
 			if (startPosition.y + i * _mapData.factor <= position.y && startPosition.y + (i + 1) * _mapData.factor >= position.y)
 			{

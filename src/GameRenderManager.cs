@@ -50,9 +50,9 @@ public class GameRenderManager : SingletonMonoBehaviour<GameRenderManager>
         if (Input.GetMouseButtonDown(0))
         {
             if (GameManager.Instance.smallGaming) return;
-            // Taps over UI are ignored; this reads touch 0, so it assumes a touch is present on a
-            // mouse-down.
-            if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+            // Taps over UI are ignored; this reads touch 0 when a touch is present, else the mouse
+            // pointer.
+            if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
             {
                 return;
             }

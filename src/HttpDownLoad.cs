@@ -104,6 +104,12 @@ public class HttpDownLoad
         // HEAD request.
         long downloadLength = fs.Length;
         long totalFileLength = GetLength(url);
+        if (response2 == null)
+        {
+            fs.Close();
+            fs.Dispose();
+            return;
+        }
 
         // If the saved part already reaches the reported size, no request is made and the file
         // counts as complete.
@@ -156,7 +162,7 @@ public class HttpDownLoad
                 stream.Close();
                 stream.Dispose();
             }
-            catch (System.Net.WebException ex)
+            catch (Exception ex)
             {
                 if (stream != null)
                 {
@@ -238,6 +244,7 @@ public class HttpDownLoad
     {
         try
         {
+            response2 = null;
             requet2 = System.Net.WebRequest.Create(url) as System.Net.HttpWebRequest;
             // A HEAD request returns the size without the body.
             requet2.Method = "HEAD";
@@ -252,7 +259,7 @@ public class HttpDownLoad
             ui.SetException("获取文件大小失败.\n" + ex.Message);
             DebugManager.DebugError("GetLength 捕获到异常" + ex.Message);
         }
-         return response2.ContentLength;
+         return response2 != null ? response2.ContentLength : 0;
     }
 
     /// <summary>

@@ -1117,7 +1117,9 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 				}
 				else
 				{
-					if (target.moduleID < 1000)
+					if (target.moduleID >= 1000)
+						ids.AddRange(item.items);
+					else
 					{
 						if (target.itemID == 0)
 							ids.Add(item.items[0]);

@@ -391,7 +391,7 @@ public class ProgressBar : UIBehaviour
                             // maxProgress 100 and 4 colours give 25 per layer, so showProgress 60
                             // yields (int)(40/25) = 1 and length = (60 - 2*25) * side / 25, i.e.
                             // 40% of the side for the layer being drained.
-                            currFloor = (int) ((maxProgress - showProgress) / perFloorProgress);
+                            currFloor = Math.Min((int) ((maxProgress - showProgress) / perFloorProgress), progressFloors - 1);
                             length = (showProgress - (progressFloors - 1 - currFloor) * perFloorProgress) *
                                      baseSideLength / perFloorProgress;
                             nextFloorObj.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(baseSideLength,barTransform.sizeDelta.y);
@@ -419,7 +419,7 @@ public class ProgressBar : UIBehaviour
                         length = 0f;
                         if (progressFloors > 1)
                         {
-                            currFloor = (int) ((maxProgress - showProgress) / perFloorProgress);
+                            currFloor = Math.Min((int) ((maxProgress - showProgress) / perFloorProgress), progressFloors - 1);
                             length = (showProgress - (progressFloors - 1 - currFloor) * perFloorProgress) *
                                      baseSideLength / perFloorProgress;
                             nextFloorObj.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(barTransform.sizeDelta.x, baseSideLength);
@@ -469,7 +469,7 @@ public class ProgressBar : UIBehaviour
                 // Same layer arithmetic as the stretched branch, but as a fraction: showProgress
                 // 60 of 100 with 4 layers gives curr 10 and fillAmount 0.4, while the copy behind
                 // stays fully filled in the next colour.
-                currFloor = (int) ((maxProgress - showProgress) / perFloorProgress);
+                currFloor = Math.Min((int) ((maxProgress - showProgress) / perFloorProgress), progressFloors - 1);
                 var curr = showProgress - (progressFloors - 1 - currFloor) * perFloorProgress;
                 
                 barImg.fillAmount = curr / perFloorProgress;

@@ -6,6 +6,7 @@ public class SGSwitchRocker : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     public SGSwitchSnake _snake;
     public RectTransform _rect;
     public RectTransform _container;
+    private int _lastDir = 0;
 
     private void Awake()
     {
@@ -38,28 +39,28 @@ public class SGSwitchRocker : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             eventData.position.x * 1080 / Screen.width,
             eventData.position.y * 1080 / Screen.width)
             - _container.anchoredPosition;
-        // The dominant axis picks the direction: 4 right, 3 left, 1 up, 2 down. It is sent on
-        // every drag event.
+        // The dominant axis picks the direction: 4 right, 3 left, 1 up, 2 down. It is sent only
+        // when it changes during a drag.
         if (Mathf.Abs(_rect.anchoredPosition.x) > Mathf.Abs(_rect.anchoredPosition.y))
         {
             if (_rect.anchoredPosition.x > 0)
             {
-                _snake.OnClick_BtnFangXiang(4);
+                SendDir(4);
             }
             else
             {
-                _snake.OnClick_BtnFangXiang(3);
+                SendDir(3);
             }
         }
         else
         {
             if (_rect.anchoredPosition.y > 0)
             {
-                _snake.OnClick_BtnFangXiang(1);
+                SendDir(1);
             }
             else
             {
-                _snake.OnClick_BtnFangXiang(2);
+                SendDir(2);
             }
         }
     }
@@ -67,5 +68,13 @@ public class SGSwitchRocker : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     public void OnEndDrag(PointerEventData eventData)
     {
         _rect.anchoredPosition = Vector2.zero;
+        _lastDir = 0;
+    }
+
+    private void SendDir(int dir)
+    {
+        if (dir == _lastDir) return;
+        _lastDir = dir;
+        _snake.OnClick_BtnFangXiang(dir);
     }
 }

@@ -263,10 +263,10 @@ public class SGSwitchSnake : MonoBehaviour
 					return;
 			}
 			// isStop is raised while the immediate step runs so the coroutine does not also move
-			// during it; it is lowered afterwards even if that step ended the game.
+			// during it; it is lowered afterwards unless that step ended the game.
 			isStop = true;
 			Move_1();
-			isStop = false;
+			isStop = IF_End_1() || IF_End_2();
 		}
 	}
 	#endregion

@@ -87,13 +87,13 @@ public class ScrollView : MonoBehaviour
 				continue;
 			}
 			tRtf = item.transform as RectTransform;
-			// Only grows along the scroll axis, and only for items whose offset already passes the
-			// current size.
-			if (isHorizontalOrNot && Mathf.Abs(tRtf.localPosition.x) > tSize.x)
+			// Only grows along the scroll axis, and only for items whose far edge passes the current
+			// size.
+			if (isHorizontalOrNot && Mathf.Abs(tRtf.localPosition.x) + tRtf.rect.width > tSize.x)
 			{
 				tSize.x = Mathf.Abs(tRtf.localPosition.x) + tRtf.rect.width;
 			}
-			else if (!isHorizontalOrNot && Mathf.Abs(tRtf.localPosition.y) > tSize.y)
+			else if (!isHorizontalOrNot && Mathf.Abs(tRtf.localPosition.y) + tRtf.rect.height > tSize.y)
 			{
 				tSize.y = Mathf.Abs(tRtf.localPosition.y) + tRtf.rect.height;
 			}
@@ -410,7 +410,7 @@ public class ScrollView : MonoBehaviour
 
 
 			}
-			if (Mathf.Abs(pos.y) <= mContainer.rect.height)
+			if (Mathf.Abs(pos.y) < mContainer.rect.height)
 			{
 				t.localPosition = pos;
 				++mCur;

@@ -334,11 +334,11 @@ public class UICatBoat : UIBaseFullRect, IPointerClickHandler
 			}
 		}
 
-		// Runs still queued are returned to Amount. The boat leaves only when nothing is queued
-		// and no charges remain.
+		// Runs still queued, not counting a run already dropping pickups, are returned to Amount.
+		// The boat leaves only when nothing is queued and no charges remain.
 		if( _animTimes > 0 )
 		{
-			SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.Amount += _animTimes;
+			SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.Amount += _animIndex > 0 ? _animTimes - 1 : _animTimes;
 		}
 		else if( SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.Amount <= 0
 		         && SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.IsAppear )

@@ -152,8 +152,8 @@ public class UIClerkManage : UIBaseFullRect
 			{
 				if (otherId > 0)
 				{
-					// An occupant of the slot plus a hired dragged cat means a swap; an unhired
-					// dragged cat takes the slot and the occupant loses their job.
+					// An occupant of the slot plus a hired dragged cat means a swap; a dragged cat
+					// no longer hired gets the replace dialog, which then leaves the slot as it is.
 					if (SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkGet(id) != null)
 					{
 						_dialog.Show(UIClerkManageDialog.DialogType.Exchange, id, otherId, workIndex);
@@ -204,6 +204,10 @@ public class UIClerkManage : UIBaseFullRect
 				}
 				break;
 			case UIClerkManageDialog.DialogType.Replace:
+				if (SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkGet(id1) == null)
+				{
+					break;
+				}
 				SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.SetClerkWork(id1, SingletonMonoBehaviour<GameManager>.Instance.game._avaliableWorks[index]);
 				SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.SetClerkWork(id2, ApartmentData.WorkType.None);
 				break;

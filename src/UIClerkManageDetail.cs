@@ -304,6 +304,7 @@ public class UIClerkManageDetail : MonoBehaviour
 		{
 			SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkGet(_id)._replacedName = _input.text;
 		}
+		_input.gameObject.SetActive(false);
 		Refresh();
 	}
 

@@ -159,6 +159,7 @@ public class UICustomScrollRect : MonoBehaviour
 		this.mScrollItemPivot = (this.mScrollRect.horizontal ? UICustomScrollRect.sScrollItemPivot_Horizontal : UICustomScrollRect.sScrollItemPivot_Vertical);
 		this.mScrollCoefficient = (this.mScrollRect.horizontal ? UICustomScrollRect.sScrollCoefficient_Horizontal : UICustomScrollRect.sScrollCoefficient_Vertical);
 		this.mScrollSignedCoefficient = (this.mScrollRect.horizontal ? UICustomScrollRect.sScrollSignedCoefficient_Horizontal : UICustomScrollRect.sScrollSignedCoefficient_Vertical);
+		this.CalcRealScrollViewSize();
 		Vector2 pivotOffset = this.mScrollView.pivot;
 		pivotOffset -= this.mScrollItemPivot;
 		this.mContainerLerpByPivot = pivotOffset.dot(this.mScrollCoefficient);
@@ -287,8 +288,8 @@ public class UICustomScrollRect : MonoBehaviour
 
 	public virtual bool removeItem(int _itemIndex)
 	{
-		// Only an index inside the visible window (or the one just before it) can be removed.
-		if (_itemIndex > this.mCurId || _itemIndex < 0 || _itemIndex < this.mCurId - this.itemCount)
+		// Only an index inside the visible window can be removed.
+		if (_itemIndex > this.mCurId || _itemIndex < 0 || _itemIndex <= this.mCurId - this.itemCount)
 		{
 			return false;
 		}

@@ -87,7 +87,7 @@ public class UIExpBar : MonoBehaviour
 		// Negative for a fractional total; with 4.5 the remainder is -0.5, trimming the last cell
 		// to half.
 		float remainder = totalCellCount - this._itemTotalCount;
-		width = (cellWidth + spacing) * (float)(this._itemTotalCount - ((!isWhole) ? 1 : 0)) + cellWidth * remainder - spacing;
+		width = (cellWidth + spacing) * (float)this._itemTotalCount + cellWidth * remainder - spacing;
 		if (null != this._bgMask)
 		{
 			this._bgMask.sizeDelta = new Vector2(width, this._bgMask.sizeDelta.y);

@@ -192,7 +192,7 @@ public class UIGridView : UIScrollView
                     itemNextPos = mItems[nextIndex - i].transform.localPosition;
                     itemNextPos.x = pos.x;
                     mItems[nextIndex - i].transform.localPosition = itemNextPos;
-                    mItems[nextIndex - i].SetActive(mIsShowItems[i]);
+                    mItems[nextIndex - i].SetActive(!(isEndlessMode && null != scrollUpdateItemCallback) || mIsShowItems[i]);
                 }
                 itemTransform.localPosition = pos;
                 mCur += itemColumnCount;
@@ -274,13 +274,12 @@ public class UIGridView : UIScrollView
                     }
                 }
             }
-            // Uses <= here, unlike the strict check in the horizontal case.
-            if(Mathf.Abs(itemNextPos.y) <= mContainer.rect.height) {
+            if(Mathf.Abs(itemNextPos.y) < mContainer.rect.height) {
                 for(int i = 0; i < itemColumnCount; i++) {
                     pos = mItems[nextIndex - i].transform.localPosition;
                     pos.y = itemNextPos.y;
                     mItems[nextIndex - i].transform.localPosition = pos;
-                    mItems[nextIndex - i].SetActive(mIsShowItems[i]);
+                    mItems[nextIndex - i].SetActive(!(isEndlessMode && null != scrollUpdateItemCallback) || mIsShowItems[i]);
                 }
                 mCur += itemColumnCount;
                 mTouchTop = false;

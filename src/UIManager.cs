@@ -194,10 +194,11 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                             {
                                 // Several screens can be pushed by one Show, but each Hide pops
                                 // only one.
-                                _uiStack.Push(p.Value);
-
                                 if (p.Key != UIType.Money && p.Key != UIType.Tutorial && p.Value.GetCanvas() !=  CanvasType.CanvasTop)
+                                {
+                                    _uiStack.Push(p.Value);
                                     p.Value.Hide();
+                                }
                             }
                         }
                     }
@@ -207,8 +208,8 @@ public class UIManager : SingletonMonoBehaviour<UIManager>
                 case UIOperate.Hide:
                     ui.Hide();
                     // Any Hide on the normal canvas reopens the last pushed screen. The hidden
-                    // screen is not checked against the stack, so it may reopen a screen that was
-                    // never hidden.
+                    // screen is not checked against the stack; only screens hidden by a Show are
+                    // pushed.
                     if (canvas == CanvasType.CanvasNormal && _uiStack.Count > 0)
                     {
                         _uiStack.Pop().Open();

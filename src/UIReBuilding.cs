@@ -127,7 +127,7 @@ public class UIReBuilding : UIBaseFullRect
 			UIManager.UIType.MessageBox,
 			UIManager.CanvasType.CanvasMessage,
 			string.Format( "确定要花费{0}把{1}替换为{2}吗？",
-				       ( StaticData.GetRoomBuildCost( _level ) - _baseCost ).ToString(), _baseStr, _roomStr[ _level - 1 ] ),
+				       GetCost( _level ).ToString(), _baseStr, _roomStr[ _level - 1 ] ),
 			UIMessageBoxBtnStat.ok_cancel,
 			(UIMessageBox.UIDialogCallBack)BuildMessageCallback );
 	}

@@ -97,8 +97,8 @@ public class UIScrollList : UIScrollView {
         int _tempStep = 1;
         RectTransform _tempRtf = mItems[_tempIndex].transform as RectTransform;
         int _tempComPareValue = compare(_tempPos, _tempRtf);
-        // Modulo 3 keeps only the x band. Unlike the vertical search, no selection is made when no
-        // item matches.
+        // Modulo 3 keeps only the x band. As in the vertical search, the nearest end item is
+        // selected when no item matches.
         _tempComPareValue = _tempComPareValue % 3;
         if(1 == _tempComPareValue) {
             reCalcItems(false);
@@ -118,6 +118,8 @@ public class UIScrollList : UIScrollView {
             }
             _tempIndex += _tempStep;
         }
+        mCurSelectedItemIndex = Mathf.Clamp(_tempIndex, 0, itemCount - 1);
+        reCalcItems(true);
     }
 
     protected void dragStart(PointerEventData _eventData) {

@@ -76,11 +76,11 @@ public class UIScrollView : MonoBehaviour
             else
             {
                 var rtf = go.transform as RectTransform;
-                if (isHorizontalOrNot && Mathf.Abs(rtf.localPosition.x) > tmpSize.x)
+                if (isHorizontalOrNot && Mathf.Abs(rtf.localPosition.x) + rtf.rect.width > tmpSize.x)
                 {
                     tmpSize.x = Mathf.Abs(rtf.localPosition.x) + rtf.rect.width;
                 }
-                else if (!isHorizontalOrNot && Mathf.Abs(rtf.localPosition.y) > tmpSize.y)
+                else if (!isHorizontalOrNot && Mathf.Abs(rtf.localPosition.y) + rtf.rect.height > tmpSize.y)
                 {
                     tmpSize.y = Mathf.Abs(rtf.localPosition.y) + rtf.rect.height;
                 }
@@ -388,8 +388,8 @@ public class UIScrollView : MonoBehaviour
                     }
                 }
             }
-            // Unlike the horizontal handler, this test includes the boundary itself.
-            if (Mathf.Abs(pos.y) <= mContainer.rect.height)
+            // Like the horizontal handler, this test excludes the boundary itself.
+            if (Mathf.Abs(pos.y) < mContainer.rect.height)
             {
                 bottomTrf.localPosition = pos;
                 ++mCur;

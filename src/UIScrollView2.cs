@@ -417,8 +417,8 @@ public class UIScrollView2 : MonoBehaviour
         float v = 1.0f;
         if (_totalItemCount > 1)
         {
-            // Vertical counts down from 1 at the top; index 0 gives a value above 1.
-            v = (_totalItemCount - index) * 1.0f / (_totalItemCount - 1);
+            // Vertical counts down from 1 at the top; index 0 gives 1 and the last index gives 0.
+            v = (_totalItemCount - 1 - index) * 1.0f / (_totalItemCount - 1);
         }
 
         this._scrollRect.horizontalNormalizedPosition = h;

@@ -117,7 +117,7 @@ public class UIScrollView3 : MonoBehaviour
                 }
 
                 if (_selectedIndex >= 0)
-                    _items[(int)(_selectedIndex / _itemInLineCount)].GetChild((int)(_selectedIndex % _itemInLineCount)).GetComponent<UIScrollView2Item>().Selected(true);
+                    _items[(int)(_selectedIndex / _itemInLineCount) % _lineCount].GetChild((int)(_selectedIndex % _itemInLineCount)).GetComponent<UIScrollView2Item>().Selected(true);
             }
         }
     }
@@ -211,7 +211,7 @@ public class UIScrollView3 : MonoBehaviour
         float verticalPosition = 1f;
         if (_totalLineCount > 1)
         {
-            verticalPosition = (float)(_totalLineCount - index) / (float)(_totalLineCount - 1);
+            verticalPosition = (float)(_totalLineCount - 1 - index) / (float)(_totalLineCount - 1);
         }
 
         _scrollRect.horizontalNormalizedPosition = horizontalPosition;

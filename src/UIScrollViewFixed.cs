@@ -89,7 +89,7 @@ public class UIScrollViewFixed : MonoBehaviour
     {
         _totalItemCount = totalItemCount;
         // InitItem calls back with init true, then UpdateItem calls again with false for every
-        // created object.
+        // object within the current count.
         InitItem();
         UpdateItem();
         _scrollRect.horizontalNormalizedPosition = 0;
@@ -103,8 +103,8 @@ public class UIScrollViewFixed : MonoBehaviour
 
     private void Update()
     {
-        // Runs every frame so items whose size changes re-stack. Hidden items are positioned and
-        // counted too.
+        // Runs every frame so items whose size changes re-stack. Hidden items are positioned too,
+        // but only objects within the current count add to the content size.
         for (int i = 0; i < _items.Count; i++)
         {
             Vector2 newPos = Vector2.zero;
@@ -123,7 +123,7 @@ public class UIScrollViewFixed : MonoBehaviour
         Vector2 anchor = _itemPivot;
         Vector2 factor = _positionCoefficientSigned;
         contentSize = contentSize.Multiple(_positionCoefficient);
-        for (int i = 0; i < _items.Count; i++)
+        for (int i = 0; i < Mathf.Min(_totalItemCount, _items.Count); i++)
         {
             RectTransform item = _items[i];
             contentSize = contentSize + factor.Multiple(item.sizeDelta);
@@ -180,9 +180,9 @@ public class UIScrollViewFixed : MonoBehaviour
 
     private void UpdateItem()
     {
-        // Runs for every created object, including ones left from an earlier, larger Reload, with
-        // their old indices. The callback has no null check here.
-        for (int i = 0; i < _items.Count; i++)
+        // Runs for every created object within the current count; surplus objects from an
+        // earlier, larger Reload stay hidden. The callback has no null check here.
+        for (int i = 0; i < Mathf.Min(_totalItemCount, _items.Count); i++)
         {
             if (OnItemUpdate(false, i, _items[i].gameObject))
             {

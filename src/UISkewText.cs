@@ -96,6 +96,11 @@ public class UISkewText : Text
         base.OnEnable();
         _skewInit = false;
     }
+    public override void SetVerticesDirty()
+    {
+        _skewInit = false;
+        base.SetVerticesDirty();
+    }
     protected override void OnPopulateMesh(VertexHelper toFill)
     {
         base.OnPopulateMesh(toFill);
@@ -125,8 +130,8 @@ public class UISkewText : Text
                         break;
                     }
                 }
-                // _tan and the corner offsets are measured once per enable, so a change to _angle
-                // shows only after the component is re-enabled.
+                // _tan and the corner offsets are measured again whenever the vertices are dirtied,
+                // so a change to _angle shows only after the next vertex rebuild.
                 _tan = Mathf.Tan(_angle * Mathf.Deg2Rad);
                 
                 // Only the right-hand corners get the rise, since the left edge of a quad sits at

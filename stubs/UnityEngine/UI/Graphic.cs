@@ -115,8 +115,13 @@ namespace UnityEngine.UI
             SetAllDirty();
         }
 
-        // Rebuilds the mesh at once (Unity waits for the canvas update); an inactive graphic waits for OnEnable.
         public virtual void SetAllDirty()
+        {
+            SetVerticesDirty();
+        }
+
+        // Rebuilds the mesh at once (Unity waits for the canvas update); an inactive graphic waits for OnEnable.
+        public virtual void SetVerticesDirty()
         {
             if (!IsActive())
             {

@@ -129,6 +129,7 @@ public class UIStationResult : MonoBehaviour
 	/// </summary>
 	public void OnTakeAllClick()
 	{
+		_takeButtons.SetActive(false);
 		_currentRewardItem.SetGone();
 
 		if (_rewardItemsQueue.Count > 0)

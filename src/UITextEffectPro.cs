@@ -103,7 +103,7 @@ public class UITextEffectPro : MonoBehaviour
             // word every 0.1 seconds.
             currentWord = counter % (totalWordCount + 1);
 
-            if (currentWord == 0) // Display no words.
+            if (currentWord == 0 && totalWordCount > 0) // Display no words.
             {
                 visibleCount = 0;
             }

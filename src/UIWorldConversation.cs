@@ -498,8 +498,9 @@ public class UIWorldConversation : UIBaseFullRect {
         // A lazy match takes one placeholder at a time, such as "{clerk:3}", which becomes the
         // name of clerk 3.
         Regex regexPattern = new Regex(@"\{.*?\}", RegexOptions.IgnoreCase);
+        int start = 0;
         while(true) {
-            Match match = regexPattern.Match(text);
+            Match match = regexPattern.Match(text, start);
             if(match != null && match.Value != "") {
                 string[] pats = match.Value.Replace("{", "").Replace("}", "").Split(new[] { ':' });
                 var sub = "";
@@ -512,6 +513,7 @@ public class UIWorldConversation : UIBaseFullRect {
                         sub = SingletonMonoBehaviour<LuaManager>.Instance.GetCfgModuleItem(int.Parse(pats[1])).name;
                     } else if(pats[0] == "Gift") {
                         sub = match.Value;
+                        start = match.Index + match.Length;
                     }
                 }
                 // Every occurrence of the matched placeholder is replaced in one pass before the

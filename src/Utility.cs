@@ -147,16 +147,18 @@ public static class Utility
 
     public static void Shuffle<T>(System.Random rand, ref List<T> list)
     {
-        // Each element goes to a random index in [0, Count), so it never goes last. The first
-        // element is then moved again; Remove deletes the first equal value, and an empty list
-        // throws.
+        // Each element goes to a random index in [0, Count]. The first element is then moved
+        // again; Remove deletes the first equal value, and an empty list is left empty.
         List<T> cloneList = new List<T>();
         foreach (var e in list)
         {
-            cloneList.Insert(rand.Next(0, cloneList.Count), e);
+            cloneList.Insert(rand.Next(0, cloneList.Count + 1), e);
         }
-        cloneList.Remove(list[0]);
-        cloneList.Insert(rand.Next(0, cloneList.Count), list[0]);
+        if (list.Count > 0)
+        {
+            cloneList.Remove(list[0]);
+            cloneList.Insert(rand.Next(0, cloneList.Count + 1), list[0]);
+        }
         // list is replaced with a new instance, so other references to the old list keep the old
         // order.
         list = cloneList;
@@ -367,11 +369,11 @@ public static class Utility
 
     public static string GetChineseWordByNumber(int number)
     {
-        // Splits into tens and units; for example, 23 gives "二三". A units digit of 0 maps to "十",
-        // so 20 gives "二十".
+        // Splits into tens and units; for example, 23 gives "二十三", 20 gives "二十" and 11 gives "十一".
         if (number > 10)
         {
-            return GetChineseWordByNumber(number / 10) + GetChineseWordByNumber(number % 10);
+            string tens = number / 10 == 1 ? "" : GetChineseWordByNumber(number / 10);
+            return tens + "十" + (number % 10 == 0 ? "" : GetChineseWordByNumber(number % 10));
         }
         switch (number)
         {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using XLua;
 using Random = System.Random;
@@ -1982,7 +1983,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 					{
 						p = new float[param.Length - 1];
 						for (int i = 1; i < param.Length; i++)
-							p[i - 1] = float.Parse(param[i]);
+							p[i - 1] = float.Parse(param[i], CultureInfo.InvariantCulture);
 					}
 					else p = new float[] { };
 					conditions[enumCond] = p;
@@ -2064,7 +2065,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 					{
 						p = new float[param.Length - 1];
 						for (int i = 1; i < param.Length; i++)
-							p[i - 1] = float.Parse(param[i]);
+							p[i - 1] = float.Parse(param[i], CultureInfo.InvariantCulture);
 					}
 					else p = new float[] { };
 					offline_conditions[enumCond] = p;
@@ -2226,7 +2227,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 				var param = target[i].Split('_');
 				var data = new TargetData();
 				data.area = int.Parse(param[0]);
-				data.weight = float.Parse(param[1]);
+				data.weight = float.Parse(param[1], CultureInfo.InvariantCulture);
 				targetData.Add(data);
 			}
 			target = null;
@@ -2289,7 +2290,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 				var data = new RewardData();
 				data.type = (BagItemData.Type)Enum.Parse(typeof(BagItemData.Type), param[0]);
 				data.ID = int.Parse(param[1]);
-				data.weight = float.Parse(param[2]);
+				data.weight = float.Parse(param[2], CultureInfo.InvariantCulture);
 				rewardData.Add(data);
 			}
 			reward = null;
@@ -2352,7 +2353,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 					data.type = (EnumExploreEffect)Enum.Parse(typeof(EnumExploreEffect), param[0]);
 					data.param = new float[param.Length - 1];
 					for (int j = 1; j < param.Length; j++)
-						data.param[j - 1] = float.Parse(param[j]);
+						data.param[j - 1] = float.Parse(param[j], CultureInfo.InvariantCulture);
 					effectData.Add(data);
 				}
 				effect = null;
@@ -2390,7 +2391,7 @@ public class LuaManager : SingletonMonoBehaviour<LuaManager>
 					data.type = (EnumDressEffect)Enum.Parse(typeof(EnumDressEffect), param[0]);
 					data.param = new float[param.Length - 1];
 					for (int j = 1; j < param.Length; j++)
-						data.param[j - 1] = float.Parse(param[j]);
+						data.param[j - 1] = float.Parse(param[j], CultureInfo.InvariantCulture);
 					effectData.Add(data);
 				}
 				effect = null;

@@ -244,6 +244,16 @@ public class ApartmentJobsTests
         Assert.True(EventSystem.Click(Ok));
         Assert.Equal(2, room.Level);
         Assert.Equal(money - 200, game.Money);
+
+        // Going back down costs the base price, and the dialog asks for that price.
+        money = game.Money;
+        detail.OnRebuildClick();
+        rebuilding.OnBuildingClick(0);
+        rebuilding.OnConfirmClick();
+        Assert.StartsWith("确定要花费50把", GameObject.Find("CanvasMessage/UIMessageBox(Clone)/Frame/Content").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(EventSystem.Click(Ok));
+        Assert.Equal(1, room.Level);
+        Assert.Equal(money - 50, game.Money);
     }
 
     [Fact]
@@ -268,6 +278,21 @@ public class ApartmentJobsTests
 
         for (int s = 0; s < 600 && !game.Apartment.HaveItem(item); s++) TestGame.Run(1f, 0.5f);
         Assert.Equal(item, game.Apartment._unlockedModules.Find(m => m.moduleID == module).itemID);
+    }
+
+    [Fact]
+    public void StartingOverTakesTheOldGamesCoinAway()
+    {
+        GameData game = Game();
+        game.ApartmentChangeItem(1, 1);
+        UI<UIApartment>(UIManager.UIType.Apartment).OnTimeAddClick();
+        TestGame.Run(0.2f);
+        GameObject coin = Module(1).transform.Find("Money(Clone)").gameObject;
+        Assert.True(coin.activeSelf);
+        GameManager.Instance.ResetWorld();
+        GameManager.Instance.StartGame();
+        TestGame.Run(3f);
+        Assert.False(coin.activeSelf);
     }
 
     [Fact]

@@ -180,7 +180,12 @@ public class ClerkJobsTests
             Assert.Contains(dealt.GetChild(i).Find("Other/Name").GetComponent<UnityEngine.UI.Text>().text, names);
         }
         Assert.Equal(dealt.childCount, game._bag._gifts.Concat(game._bag._equips).Concat(game._bag._dresses).Sum(b => b._amount));
-        Click(station + "Result/Reward/Take/BtnTakeAll");
+        // Take-all takes the Take button away, so no tap on it empties the queue under take-all.
+        Assert.True(EventSystem.Click(station + "Result/Reward/Take/BtnTakeAll"));
+        for (int i = 1; i < dealt.childCount; i++)
+        {
+            EventSystem.Click(station + "Result/Reward/Take/BtnTake");
+        }
         TestGame.Run(5f);
         Click(station + "Result/Finish/BtnFinish");
         Assert.Null(GameObject.Find(station + "Result"));
@@ -256,6 +261,28 @@ public class ClerkJobsTests
         Click(boat + "BtnClose");
         Assert.False(game._catBoat._appear);
         Assert.True(UIManager.Instance.GetUI(UIManager.UIType.World, UIManager.CanvasType.CanvasTop).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ClosingTheBoatMidRunDoesNotRefundTheRunWhosePickupsAreCollected()
+    {
+        GameData game = Start();
+        Tap(InArea("Normal/CatYard"));
+        Tap(InArea("Back"));
+        Click("CanvasTop/UIWorld(Clone)/BoatButton");
+        TestGame.Run(2f);
+        Click("CanvasTop/UIWorld(Clone)/BoatButton");
+        Click("CanvasMessage/UIMessageBox(Clone)/Frame/OkCancel/BtnOk");
+        const string boat = "CanvasTop/UICatBoat(Clone)/";
+        int amount = game._catBoat.Amount;
+        int money = game.Money;
+        int held = game._bag._fragments.Sum(f => f._amount);
+        Assert.True(EventSystem.Click(boat + "Elephant"));
+        TestGame.Run(0.1f);
+        Assert.True(EventSystem.Click(boat + "BtnClose"));
+        TestGame.Run(0.5f);
+        Assert.True(game.Money > money || game._bag._fragments.Sum(f => f._amount) > held);
+        Assert.Equal(amount - 1, game._catBoat.Amount);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,6 +21,21 @@ public class ConfigTests
         var lua = LoadConfig();
         Assert.Equal(1, lua.GetCfgLodger(1).ID);
         Assert.True(lua.GetCfgLodger(2).sex != lua.GetCfgLodger(1).sex);
+    }
+
+    [Fact]
+    public void ConfigNumbersReadTheSameInACultureWithADecimalComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(new[] { 0.5f }, LoadConfig().GetCfgWorldEvent(1001).conditions[EnumCondition.Chance]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

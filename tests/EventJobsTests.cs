@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using NotificationSamples;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -155,6 +156,14 @@ public class EventJobsTests
         TestGame.Run(0.5f);
         Tap("Apartment/Area_Hall(Clone)/WorldMapAccess");
         Assert.Equal(EnumArea.WorldMap, GameRenderManager.Instance._apartment.CurrentAreaType);
+    }
+
+    [Fact]
+    public void AWorldEventLineKeepsItsGiftPlaceholder()
+    {
+        Task<string> text = Task.Run(() => UIWorldConversation.GetPatternText("送你{Gift:1}吧"));
+        Assert.True(text.Wait(3000));
+        Assert.Equal("送你{Gift:1}吧", text.Result);
     }
 
     [Fact]

@@ -224,4 +224,22 @@ public class MiniGameJobsTests
         Assert.Null(Game("CanvasMessage", "SwitchGame(Clone)"));
         Assert.False(GameManager.Instance.smallGaming);
     }
+
+    [Fact]
+    public void ASnakeThatAPressRunsIntoTheWallMovesNoMore()
+    {
+        TestGame.NewGame();
+        Area(EnumArea.Hall).OnNFCGameMachineClick();
+        TestGame.Run(0.05f, 0.05f);
+        RectTransform head = Game("CanvasMessage", "SwitchGame(Clone)/Board").GetComponent<SGSwitchSnake>().she_Tou;
+        Transform result = Game("CanvasMessage", "SwitchGame(Clone)/Result");
+        for (int i = 0; i < 40 && !result.gameObject.activeSelf; i++)
+        {
+            Assert.True(EventSystem.Click("CanvasMessage/SwitchGame(Clone)/BtnLeft"));
+        }
+        Assert.True(result.gameObject.activeSelf);
+        Vector2 at = head.anchoredPosition;
+        EventSystem.Click("CanvasMessage/SwitchGame(Clone)/BtnUp");
+        Assert.Equal(at, head.anchoredPosition);
+    }
 }

@@ -42,6 +42,11 @@ public class ViewsTests
             }
             Assert.True(Vector2.Distance(at, map.GetPositionByMapTile((int)pos.x, (int)pos.y)) <= nearest + 0.001f);
         }
+        // A point on the last row and column finds that tile, not the first.
+        int lastX = 0, lastY = 0;
+        while (map.GetMapTileByIndex(lastX + 1, 0) != null) lastX++;
+        while (map.GetMapTileByIndex(0, lastY + 1) != null) lastY++;
+        Assert.Same(map.GetMapTileByIndex(lastX, lastY), map.GetMapTileByPosition(map.GetPositionByMapTile(lastX, lastY)));
         apartment.GetModuleMapPosition(2, out EnumArea joy);
         Assert.Equal(EnumArea.Joy, joy);
     }

@@ -121,8 +121,8 @@ public class ExploreData
       exploreCarData.area = 0;
       LuaManager.CfgExploreCar cfgExploreCar = SingletonMonoBehaviour<LuaManager>.Instance.GetCfgExploreCar(_currentCar);
       List<LuaManager.CfgExploreCar.TargetData> targetDataList = new List<LuaManager.CfgExploreCar.TargetData>();
-      float num1 = 0.0f;
-      int num2 = 0;
+      float timePercent = 0.0f;
+      int timeChange = 0;
       foreach (int equip in exploreCarData.equips)
       {
         foreach (LuaManager.CfgExploreEquip.EffectData effectData in SingletonMonoBehaviour<LuaManager>.Instance.GetCfgExploreEquip(equip).effectData)
@@ -147,10 +147,10 @@ public class ExploreData
               }
               break;
             case EnumExploreEffect.ChangeTime:
-              num2 += (int)effectData.param[0];
+              timeChange += (int)effectData.param[0];
               break;
             case EnumExploreEffect.ChangeTimePercent:
-              num1 += effectData.param[0];
+              timePercent += effectData.param[0];
               break;
           }
         }
@@ -160,8 +160,8 @@ public class ExploreData
       // For example, distance 30 at speed 10 gives 15 minutes. A +0.2 percent effect adds 3, and a
       // flat -5 effect then gives 13. A result at or below zero settles on the next update.
       exploreCarData.minutes = (int)(SingletonMonoBehaviour<LuaManager>.Instance.GetCfgExploreArea(exploreCarData.area).distance / cfgExploreCar.speed * 5f);
-      exploreCarData.minutes += (int)(exploreCarData.minutes * num1);
-      exploreCarData.minutes += num2;
+      exploreCarData.minutes += (int)(exploreCarData.minutes * timePercent);
+      exploreCarData.minutes += timeChange;
       _cars.Add(exploreCarData);
       ++_exploreTimes;
     }
@@ -199,10 +199,10 @@ public class ExploreData
       }
       if (intList.Count > 0)
       {
-        int num = intList[Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, intList.Count)];
-        car.lostCat = SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkGet(num).Name;
-        car.cats.Remove(num);
-        SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkRemove(num);
+        int lost = intList[Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, intList.Count)];
+        car.lostCat = SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkGet(lost).Name;
+        car.cats.Remove(lost);
+        SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkRemove(lost);
       }
     }
     foreach (int cat in car.cats)
@@ -248,11 +248,11 @@ public class ExploreData
       if (_cars[index].settled)
       {
         // Each cat adds 1 plus a random bonus. Two cats give 2 plus two bonuses.
-        int num = _cars[index].cats.Count;
-        for (int index1 = 0; index1 < _cars[index].cats.Count; ++index1)
-          num += Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 2, 4);
+        int rewardCount = _cars[index].cats.Count;
+        for (int i = 0; i < _cars[index].cats.Count; ++i)
+          rewardCount += Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 2, 4);
         LuaManager.CfgExploreArea cfgExploreArea = SingletonMonoBehaviour<LuaManager>.Instance.GetCfgExploreArea(_cars[index].area);
-        for (int index1 = 0; index1 < num; ++index1)
+        for (int i = 0; i < rewardCount; ++i)
         {
           LuaManager.CfgExploreArea.RewardData randomReward = cfgExploreArea.GetRandomReward(new List<LuaManager.CfgExploreArea.RewardData>());
           SingletonMonoBehaviour<GameManager>.Instance.game._bag.ChangeBagItem(randomReward.type, randomReward.ID, 1);

@@ -43,76 +43,76 @@ public class SGCheckScene : MonoBehaviour
     {
         // Returns 0..5 here, so roughly one in six scenes has no differences at all and every
         // circle will score as wrong.
-        int num = Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, 6);
-        if (num > 0)
+        int diffs = Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, 6);
+        if (diffs > 0)
         {
             // Room is 1-based, so room must be at least 1 and at most _rooms.Count.
-            Transform transform = _rooms[room - 1];
+            Transform scene = _rooms[room - 1];
             for (int i = 0; i < _rooms.Count; i++)
             {
                 Utility.SetActive(_rooms[i].gameObject, i == room - 1);
             }
 
-            List<Transform> list = new List<Transform>();
-            for (int j = 0; j < transform.childCount; j++)
+            List<Transform> candidates = new List<Transform>();
+            for (int j = 0; j < scene.childCount; j++)
             {
-                string name = transform.GetChild(j).name;
+                string name = scene.GetChild(j).name;
                 // Only children named for this lodger or "Common" can host a difference; all
                 // others are hidden up front.
                 if (name.StartsWith(lodger.ToString()) || name.StartsWith("Common"))
                 {
-                    list.Add(transform.GetChild(j));
+                    candidates.Add(scene.GetChild(j));
                 }
                 else
                 {
-                    transform.GetChild(j).gameObject.SetActive(value: false);
+                    scene.GetChild(j).gameObject.SetActive(value: false);
                 }
             }
 
             // Stops early when candidates run out, so _diffCount can be below the rolled number;
             // each candidate is picked at most once.
-            while (num > 0 && list.Count > 0)
+            while (diffs > 0 && candidates.Count > 0)
             {
-                int index = Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, list.Count);
-                Transform transform2 = list[index];
-                list.RemoveAt(index);
+                int index = Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, candidates.Count);
+                Transform group = candidates[index];
+                candidates.RemoveAt(index);
                 // Exactly one child variant of the chosen group stays active and becomes the
                 // answer to find.
-                int index2 = Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, transform2.childCount);
-                for (int k = 0; k < transform2.childCount; k++)
+                int variant = Utility.Random(SingletonMonoBehaviour<GameManager>.Instance.random, 0, group.childCount);
+                for (int k = 0; k < group.childCount; k++)
                 {
-                    if (k == index2)
+                    if (k == variant)
                     {
-                        _diffTrans.Add(transform2.GetChild(k));
+                        _diffTrans.Add(group.GetChild(k));
                     }
 
-                    transform2.GetChild(k).gameObject.SetActive(k == index2);
+                    group.GetChild(k).gameObject.SetActive(k == variant);
                 }
 
-                transform2.gameObject.SetActive(value: true);
-                num--;
+                group.gameObject.SetActive(value: true);
+                diffs--;
                 _diffCount++;
             }
 
             // Candidate groups left unpicked are hidden so they show no variant.
-            foreach (Transform item in list)
+            foreach (Transform item in candidates)
             {
                 item.gameObject.SetActive(value: false);
             }
 
             // Assumes the first three children of this object are named by room number; only the
             // one matching this room stays on.
-            for (int l = 0; l < 3; l++)
+            for (int i = 0; i < 3; i++)
             {
-                base.transform.GetChild(l).gameObject.SetActive(base.transform.GetChild(l).name == room.ToString());
+                base.transform.GetChild(i).gameObject.SetActive(base.transform.GetChild(i).name == room.ToString());
             }
         }
         else
         {
             // Leaves the last child active, so the circle container must stay as the final child.
-            for (int m = 0; m < base.transform.transform.childCount - 1; m++)
+            for (int i = 0; i < base.transform.childCount - 1; i++)
             {
-                base.transform.GetChild(m).gameObject.SetActive(value: false);
+                base.transform.GetChild(i).gameObject.SetActive(value: false);
             }
         }
 
@@ -139,48 +139,49 @@ public class SGCheckScene : MonoBehaviour
         if (_diffCount == 0)
         {
             incorrect = list.Count;
-            foreach (Transform item2 in list)
+            foreach (Transform circle in list)
             {
-                ShowResultMark(item2, right: false);
+                ShowResultMark(circle, right: false);
             }
         }
         else
         {
             // Each difference claims its nearest remaining circle; a claimed circle is removed so
             // one circle can never count for two differences.
-            foreach (Transform item3 in _diffTrans)
+            foreach (Transform diff in _diffTrans)
             {
                 int index = -1;
-                float num = float.MaxValue;
+                float nearest = float.MaxValue;
                 for (int i = 0; i < list.Count; i++)
                 {
-                    float num2 = Vector2.Distance(item3.position, list[i].position);
-                    if (num2 < num)
+                    float distance = Vector2.Distance(diff.position, list[i].position);
+                    if (distance < nearest)
                     {
-                        num = num2;
+                        nearest = distance;
                         index = i;
                     }
                 }
 
-                // With no circles left, num stays at MaxValue and the difference counts as missed.
-                if (num <= _circleRange)
+                // With no circles left, nearest stays at MaxValue and the difference counts as
+                // missed.
+                if (nearest <= _circleRange)
                 {
                     correct++;
                     list.RemoveAt(index);
-                    ShowResultMark(item3, right: true);
+                    ShowResultMark(diff, right: true);
                 }
                 else
                 {
                     incorrect++;
-                    ShowResultMark(item3, right: false);
+                    ShowResultMark(diff, right: false);
                 }
             }
 
             // Circles not claimed by any difference are wrong guesses.
-            foreach (Transform item4 in list)
+            foreach (Transform circle in list)
             {
                 incorrect++;
-                ShowResultMark(item4, right: false);
+                ShowResultMark(circle, right: false);
             }
         }
 
@@ -210,19 +211,19 @@ public class SGCheckScene : MonoBehaviour
             return;
         }
 
-        bool flag = false;
+        bool removed = false;
         if (Physics.Raycast(SingletonMonoBehaviour<GameRenderManager>.Instance._gameCamera.ScreenPointToRay(Input.mousePosition), out RaycastHit hitInfo))
         {
-            GameObject gameObject = hitInfo.collider.gameObject;
+            GameObject hit = hitInfo.collider.gameObject;
             // Tapping an existing circle removes it instead of placing a new one.
-            if (gameObject.name == "Circle")
+            if (hit.name == "Circle")
             {
-                gameObject.SetActive(value: false);
-                flag = true;
+                hit.SetActive(value: false);
+                removed = true;
             }
         }
 
-        if (!flag)
+        if (!removed)
         {
             Vector3 vector = SingletonMonoBehaviour<GameRenderManager>.Instance._gameCamera.ScreenToWorldPoint(Input.mousePosition);
             // Taps outside ±_limitH world units vertically are ignored.
@@ -251,11 +252,11 @@ public class SGCheckScene : MonoBehaviour
             }
         }
 
-        GameObject gameObject = UnityEngine.Object.Instantiate(_circles[0]);
-        gameObject.name = "Circle";
-        Utility.SetParent(gameObject.transform, _circles[0].transform.parent);
-        _circles.Add(gameObject);
-        return gameObject;
+        GameObject clone = UnityEngine.Object.Instantiate(_circles[0]);
+        clone.name = "Circle";
+        Utility.SetParent(clone.transform, _circles[0].transform.parent);
+        _circles.Add(clone);
+        return clone;
     }
 
     private GameObject GetRight()
@@ -268,11 +269,11 @@ public class SGCheckScene : MonoBehaviour
             }
         }
 
-        GameObject gameObject = UnityEngine.Object.Instantiate(_right[0]);
-        gameObject.name = "Right";
-        Utility.SetParent(gameObject.transform, _right[0].transform.parent);
-        _right.Add(gameObject);
-        return gameObject;
+        GameObject clone = UnityEngine.Object.Instantiate(_right[0]);
+        clone.name = "Right";
+        Utility.SetParent(clone.transform, _right[0].transform.parent);
+        _right.Add(clone);
+        return clone;
     }
 
     private GameObject GetWrong()
@@ -285,19 +286,19 @@ public class SGCheckScene : MonoBehaviour
             }
         }
 
-        GameObject gameObject = UnityEngine.Object.Instantiate(_wrong[0]);
-        gameObject.name = "Wrong";
-        Utility.SetParent(gameObject.transform, _wrong[0].transform.parent);
-        _wrong.Add(gameObject);
-        return gameObject;
+        GameObject clone = UnityEngine.Object.Instantiate(_wrong[0]);
+        clone.name = "Wrong";
+        Utility.SetParent(clone.transform, _wrong[0].transform.parent);
+        _wrong.Add(clone);
+        return clone;
     }
 
     private void ShowResultMark(Transform target, bool right)
     {
-        GameObject gameObject = (right ? GetRight() : GetWrong());
+        GameObject mark = right ? GetRight() : GetWrong();
         Vector2 vector = target.position;
         // Keeps the mark's own z so it stays on its layer.
-        gameObject.transform.position = new Vector3(vector.x, vector.y, gameObject.transform.position.z);
-        gameObject.SetActive(value: true);
+        mark.transform.position = new Vector3(vector.x, vector.y, mark.transform.position.z);
+        mark.SetActive(value: true);
     }
 }

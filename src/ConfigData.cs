@@ -43,39 +43,39 @@ public class ConfigData
                 {
                     if (luaTable is LuaTable)
                     {
-                        LuaTable luaTable2 = luaTable as LuaTable;
+                        LuaTable table = luaTable as LuaTable;
                         // An empty table, or one with only non-array keys (Length 0), leaves the
                         // field unchanged.
-                        if (luaTable2.Length != 0)
+                        if (table.Length != 0)
                         {
                             // Array size comes from Length, and only the array part (indices
                             // 1..Length) is read; hash keys are ignored.
-                            object[] array = new object[luaTable2.Length];
-                            for (int num = 0; num < array.Length; num++)
+                            object[] array = new object[table.Length];
+                            for (int i = 0; i < array.Length; i++)
                             {
-                                luaTable2.Get(num + 1, out array[num]);
+                                table.Get(i + 1, out array[i]);
                             }
                             if (fieldInfo.FieldType == typeof(int[]))
                             {
                                 // Lua numbers arrive as double or long. Converting through double
                                 // and rounding with ToInt32 turns 2.5 into 2 and 3.5 into 4, using
                                 // banker's rounding.
-                                int[] value = Array.ConvertAll<double, int>(Array.ConvertAll<object, double>(array, ((object s) => Convert.ToDouble(s))), ((double s) => Convert.ToInt32(s)));
-                                fieldInfo.SetValue(this, value);
+                                int[] ints = Array.ConvertAll<double, int>(Array.ConvertAll<object, double>(array, ((object s) => Convert.ToDouble(s))), ((double s) => Convert.ToInt32(s)));
+                                fieldInfo.SetValue(this, ints);
                             }
                             else
                             {
                                 if (fieldInfo.FieldType == typeof(string[]))
                                 {
-                                    string[] value2 = Array.ConvertAll<object, string>(array, ((object s) => Convert.ToString(s)));
-                                    fieldInfo.SetValue(this, value2);
+                                    string[] strings = Array.ConvertAll<object, string>(array, ((object s) => Convert.ToString(s)));
+                                    fieldInfo.SetValue(this, strings);
                                 }
                                 else
                                 {
                                     if (fieldInfo.FieldType == typeof(float[]))
                                     {
-                                        float[] value3 = Array.ConvertAll<object, float>(array, ((object s) => float.Parse(s.ToString())));
-                                        fieldInfo.SetValue(this, value3);
+                                        float[] floats = Array.ConvertAll<object, float>(array, ((object s) => float.Parse(s.ToString())));
+                                        fieldInfo.SetValue(this, floats);
                                     }
                                     else
                                     {

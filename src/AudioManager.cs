@@ -354,14 +354,14 @@ public class AudioManager : SingletonSpawningMonoBehaviour<AudioManager>
                 return;
             }
         }
-        AudioSource temp2;
+        AudioSource pooled;
         // A stopped pooled source is reused here; a new clone is made only when none is pooled
         // yet.
-        if (temp == null && _allAudioSourceDic.TryGetValue(name, out temp2))
+        if (temp == null && _allAudioSourceDic.TryGetValue(name, out pooled))
         {
-            if (temp2 != null)
+            if (pooled != null)
             {
-                temp = GameObject.Instantiate(temp2);
+                temp = GameObject.Instantiate(pooled);
                 temp.transform.parent = this.transform;
                 //运行中的优先级最高，
                 if (_allMusicSourcePlayingPoolDic.ContainsKey(name))

@@ -234,17 +234,17 @@ public class UICatBoat : UIBaseFullRect, IPointerClickHandler
 		if (GameManager.Instance.game._catBoat._nfcID > 0)
 		{
 			_cfgCatboat = LuaManager.Instance.GetCfgCatBoatExpensive();
-			bool flag = false;
+			bool owned = false;
 			foreach (var item in GameManager.Instance.game.Apartment.GetAllClerks())
 			{
 				if (item.Value.templateID == GameManager.Instance.game._catBoat._nfcID)
 				{
-					flag = true;
+					owned = true;
 					break;
 				}
 			}
 
-			if (!flag)
+			if (!owned)
 			{
 				GameManager.Instance.game._bag.ChangeFragment(BagItemData.Type.Clerk,
 					GameManager.Instance.game._catBoat._nfcID, StaticData.COMPOSE_COST[0]);

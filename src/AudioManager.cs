@@ -340,8 +340,8 @@ public class AudioManager : SingletonSpawningMonoBehaviour<AudioManager>
         AudioSource temp = null;
         if (_allMusicSourcePlayingPoolDic.TryGetValue(name, out temp))
         {
-            // A source that is already playing is not restarted; its volume is set to 0 and its
-            // name to the new base volume.
+            // A source that is already playing is not restarted; its name is set to the new base
+            // volume and its volume is recomputed from it.
             if (temp.isPlaying)
             {
                 temp.loop = isLoop;
@@ -350,18 +350,18 @@ public class AudioManager : SingletonSpawningMonoBehaviour<AudioManager>
                 float defaultVolumeTemp = GetDefaultVolume(temp);
                 float musicVolume = PlayMusicVolume;
                 float playMasterVolume = PlayMasterVolume;
-                temp.volume = 0f;
+                temp.volume = defaultVolumeTemp * musicVolume * playMasterVolume;
                 return;
             }
         }
-        AudioSource temp2;
+        AudioSource pooled;
         // A stopped pooled source is reused here; a new clone is made only when none is pooled
         // yet.
-        if (temp == null && _allAudioSourceDic.TryGetValue(name, out temp2))
+        if (temp == null && _allAudioSourceDic.TryGetValue(name, out pooled))
         {
-            if (temp2 != null)
+            if (pooled != null)
             {
-                temp = GameObject.Instantiate(temp2);
+                temp = GameObject.Instantiate(pooled);
                 temp.transform.parent = this.transform;
                 //运行中的优先级最高，
                 if (_allMusicSourcePlayingPoolDic.ContainsKey(name))

@@ -234,17 +234,17 @@ public class UICatBoat : UIBaseFullRect, IPointerClickHandler
 		if (GameManager.Instance.game._catBoat._nfcID > 0)
 		{
 			_cfgCatboat = LuaManager.Instance.GetCfgCatBoatExpensive();
-			bool flag = false;
+			bool owned = false;
 			foreach (var item in GameManager.Instance.game.Apartment.GetAllClerks())
 			{
 				if (item.Value.templateID == GameManager.Instance.game._catBoat._nfcID)
 				{
-					flag = true;
+					owned = true;
 					break;
 				}
 			}
 
-			if (!flag)
+			if (!owned)
 			{
 				GameManager.Instance.game._bag.ChangeFragment(BagItemData.Type.Clerk,
 					GameManager.Instance.game._catBoat._nfcID, StaticData.COMPOSE_COST[0]);
@@ -334,11 +334,11 @@ public class UICatBoat : UIBaseFullRect, IPointerClickHandler
 			}
 		}
 
-		// Runs still queued are returned to Amount. The boat leaves only when nothing is queued
-		// and no charges remain.
+		// Runs still queued, not counting a run already dropping pickups, are returned to Amount.
+		// The boat leaves only when nothing is queued and no charges remain.
 		if( _animTimes > 0 )
 		{
-			SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.Amount += _animTimes;
+			SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.Amount += _animIndex > 0 ? _animTimes - 1 : _animTimes;
 		}
 		else if( SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.Amount <= 0
 		         && SingletonMonoBehaviour< GameManager >.Instance.game._catBoat.IsAppear )

@@ -8,24 +8,12 @@ namespace DG.Tweening
     {
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            float start = 0f;
-            return TweenManager.Add(new Tweener(), target, duration, () => start = target.position.x, p =>
-            {
-                Vector3 pos = target.position;
-                pos.x = start + (endValue - start) * p;
-                target.position = pos;
-            });
+            return MoveX(target, endValue, duration, false);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            float start = 0f;
-            return TweenManager.Add(new Tweener(), target, duration, () => start = target.localPosition.x, p =>
-            {
-                Vector3 pos = target.localPosition;
-                pos.x = start + (endValue - start) * p;
-                target.localPosition = pos;
-            });
+            return MoveX(target, endValue, duration, true);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -55,6 +43,24 @@ namespace DG.Tweening
         public static int DOKill(this Component target)
         {
             return TweenManager.Kill(target);
+        }
+
+        private static Tweener MoveX(Transform target, float endValue, float duration, bool local)
+        {
+            float start = 0f;
+            return TweenManager.Add(new Tweener(), target, duration, () => start = local ? target.localPosition.x : target.position.x, p =>
+            {
+                Vector3 pos = local ? target.localPosition : target.position;
+                pos.x = start + (endValue - start) * p;
+                if (local)
+                {
+                    target.localPosition = pos;
+                }
+                else
+                {
+                    target.position = pos;
+                }
+            });
         }
 
         private static Tweener Rotate(Transform target, Vector3 endValue, float duration, RotateMode mode)

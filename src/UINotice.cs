@@ -93,13 +93,10 @@ public class UINotice : UIBaseFullRect
 	protected void OnScrollDragEnd()
 	{
 		bool left = _contentRect.anchoredPosition.x < _scrollLastPosX;
-		// Whole pages dragged, plus one more if the leftover exceeds _moveValue: with width 600
-		// and a 700 drag left, 1 page plus 100 ≥ 50 gives 2.
-		int index = (int)((_contentRect.anchoredPosition.x - _scrollLastPosX) / _itemWidth);
-		if (index < 0)
-		{
-			index = -index;
-		}
+		// Whole pages dragged, forward for a drag left and back for a drag right, plus one more if
+		// the leftover exceeds _moveValue: with width 600 and a 700 drag left, 1 page plus
+		// 100 ≥ 50 gives 2; the same drag right gives -2.
+		int index = (int)((_scrollLastPosX - _contentRect.anchoredPosition.x) / _itemWidth);
 		float deltaX = (_contentRect.anchoredPosition.x - _scrollLastPosX) % _itemWidth;
 		if (deltaX < 0)
 		{

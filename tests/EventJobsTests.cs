@@ -115,6 +115,18 @@ public class EventJobsTests
         }
         Assert.Equal(5, game.Apartment._notices.Count);
         Assert.Equal(5f, game.Apartment._notices.Last()._param);
+
+        Click("CanvasTop/UINotice(Clone)/BtnClose");
+        Click("CanvasNormal/UIApartment(Clone)/BtnNotice");
+        string page = "CanvasTop/UINotice(Clone)/Scroll/Content/Notice0";
+        UINotice notice = GameObject.Find("CanvasTop/UINotice(Clone)").GetComponent<UINotice>();
+        Camera camera = GameObject.Find("CanvasTop").GetComponent<Canvas>().worldCamera;
+        Vector3 at = camera.WorldToScreenPoint(GameObject.Find(page).transform.position);
+        Assert.True(EventSystem.Drag(page, new Vector2(at.x - 700, at.y)));
+        Assert.True(notice._points[2].transform.GetChild(0).gameObject.activeSelf);
+        at = camera.WorldToScreenPoint(GameObject.Find(page).transform.position);
+        Assert.True(EventSystem.Drag(page, new Vector2(at.x + 700, at.y)));
+        Assert.True(notice._points[0].transform.GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]

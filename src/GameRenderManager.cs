@@ -299,10 +299,10 @@ public class GameRenderManager : SingletonMonoBehaviour<GameRenderManager>
     public static void ResetSpriteSize(SpriteRenderer texture)
     {
         texture.drawMode = SpriteDrawMode.Simple;
-        // Size is read in Simple mode and divided by the scale, so the scale can be reset to 1
+        // Size is read in Simple mode and multiplied by the scale, so the scale can be reset to 1
         // while keeping the visible size; the sign of a negative X scale is kept for mirroring.
-        float width = texture.size.x * 1 / texture.transform.localScale.x;
-        float height = texture.size.y * 1 / texture.transform.localScale.y;
+        float width = texture.size.x * texture.transform.localScale.x;
+        float height = texture.size.y * texture.transform.localScale.y;
 
         texture.drawMode = SpriteDrawMode.Sliced;
 

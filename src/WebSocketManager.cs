@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using UnityEngine;
 using WebSocketSharp;
 
@@ -9,7 +10,7 @@ public class WebSocketManager : SingletonMonoBehaviour<WebSocketManager>
 	public string url = "ws://game-server.example:9000";
 	protected WebSocket ws;
 	protected string user = "Test00000001";
-	protected Queue<Action> _callbacks;
+	protected ConcurrentQueue<Action> _callbacks;
 
 	/// <summary>
 	/// Starts inactive, so Start does not connect until something activates the object.
@@ -17,7 +18,7 @@ public class WebSocketManager : SingletonMonoBehaviour<WebSocketManager>
 	protected override void Awake()
 	{
 		base.Awake();
-		_callbacks = new Queue<Action>();
+		_callbacks = new ConcurrentQueue<Action>();
 		gameObject.SetActive(false);
 	}
 
@@ -41,9 +42,10 @@ public class WebSocketManager : SingletonMonoBehaviour<WebSocketManager>
 	void Update () {
 		// Runs at most one queued callback per frame, moving socket-thread work onto the main
 		// thread where UI calls are made.
-		if(_callbacks.Count > 0)
+		Action callback;
+		if(_callbacks.TryDequeue(out callback))
 		{
-			_callbacks.Dequeue()();
+			callback();
 		}
 	}
 
@@ -95,44 +97,47 @@ public class WebSocketManager : SingletonMonoBehaviour<WebSocketManager>
 		}
 		else if(result == "loadArchive")
 		{
-			// This branch touches GameManager data directly on the socket thread, not through the
-			// callback queue.
+			// The archive is parsed here; GameManager data is replaced through the callback queue, on
+			// the main thread.
 			WebSocketArchive arc = (WebSocketArchive)JsonUtility.FromJson(msg.Data,typeof(WebSocketArchive));
-			GameData data = SingletonMonoBehaviour<GameManager>.Instance.game;
-			if (data == null)
+			AddCallback(()=>
 			{
-				Debug.LogError("Load game error.");
-				return;
-			}
-			data.Money = arc.d.money;
-			data.CreateTimeStamp = arc.d.createTime;
-			data._apartments = new List<ApartmentData>();
-			// Replaces all apartments; rooms are rebuilt from each archived room's index, level,
-			// lodger and days.
-			for (int i = 0; i < arc.d.apartments.Length; i++)
-			{
-				//Apartment
-				ApartmentData newA = new ApartmentData(new List<int>(arc.d.apartments[i].unlockedArea));
-				for (int j = 0; j < arc.d.apartments[i].rooms.Length; j++)
+				GameData data = SingletonMonoBehaviour<GameManager>.Instance.game;
+				if (data == null)
 				{
-					newA._rooms.Add(new ApartmentRoomData(arc.d.apartments[i].rooms[j].index, arc.d.apartments[i].rooms[j].level)
+					Debug.LogError("Load game error.");
+					return;
+				}
+				data.Money = arc.d.money;
+				data.CreateTimeStamp = arc.d.createTime;
+				data._apartments = new List<ApartmentData>();
+				// Replaces all apartments; rooms are rebuilt from each archived room's index, level,
+				// lodger and days.
+				for (int i = 0; i < arc.d.apartments.Length; i++)
+				{
+					//Apartment
+					ApartmentData newA = new ApartmentData(new List<int>(arc.d.apartments[i].unlockedArea));
+					for (int j = 0; j < arc.d.apartments[i].rooms.Length; j++)
 					{
-						Lodger = arc.d.apartments[i].rooms[j].lodger,
-						Days = arc.d.apartments[i].rooms[j].days
-					});
-				}
-				newA._unlockedArea = new List<int>(arc.d.apartments[i].unlockedArea);
-				newA._stopWorkDays = arc.d.apartments[i].stopWorkDays;
-				newA._garbage = arc.d.apartments[i].garbage;
-				newA._clerks = new Dictionary<int, AgentClerkData>();
+						newA._rooms.Add(new ApartmentRoomData(arc.d.apartments[i].rooms[j].index, arc.d.apartments[i].rooms[j].level)
+						{
+							Lodger = arc.d.apartments[i].rooms[j].lodger,
+							Days = arc.d.apartments[i].rooms[j].days
+						});
+					}
+					newA._unlockedArea = new List<int>(arc.d.apartments[i].unlockedArea);
+					newA._stopWorkDays = arc.d.apartments[i].stopWorkDays;
+					newA._garbage = arc.d.apartments[i].garbage;
+					newA._clerks = new Dictionary<int, AgentClerkData>();
 
-				//过时的店员数据，暂时用新版的晚间活动中招募猫猫来替代
-				foreach (var clerk in arc.d.apartments[i].clerks)
-				{
-				}
+					//过时的店员数据，暂时用新版的晚间活动中招募猫猫来替代
+					foreach (var clerk in arc.d.apartments[i].clerks)
+					{
+					}
 
-				data._apartments.Add(newA);
-			}
+					data._apartments.Add(newA);
+				}
+			});
 		}
 	}
 

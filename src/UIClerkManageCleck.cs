@@ -120,6 +120,7 @@ public class UIClerkManageCleck : MonoBehaviour
 	{
 		SingletonSpawningMonoBehaviour<AudioManager>.Instance.PlayAudioEffect(AudioNameEnum.Click);
 		int id = Int32.Parse(clerk.name);
+		SingletonMonoBehaviour<GameManager>.Instance.game.Apartment.ClerkRemove(id);
 		int index = _pageIndex;
 		Show(true);
 		if (index > 0)

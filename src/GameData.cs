@@ -17,7 +17,7 @@ public class GameData
     public int _tutorialStep;
     public SmallGameData _sggameData;
     [NonSerialized]
-    public Event onTimeChangedEvent;
+    public UnityEvent onTimeChangedEvent;
     public long CreateTimeStamp { get; set; }
     public long GameTimeStamp
     {

@@ -7,7 +7,7 @@ public class TimeData
     }
 
     [System.NonSerialized]
-    protected UnityEngine.Event onTimeChanged;
+    protected UnityEngine.Events.UnityEvent onTimeChanged;
 
     public int Year { get; private set; }
     public int Month { get; private set; }
@@ -97,7 +97,7 @@ public class TimeData
         Second = timeData.Second;
     }
 
-    public void RegisterEvent(UnityEngine.Event timeEvent)
+    public void RegisterEvent(UnityEngine.Events.UnityEvent timeEvent)
     {
         onTimeChanged = timeEvent;
     }
@@ -140,7 +140,7 @@ public class TimeData
 
         // Carries into larger units pass false, so one AddSecond call raises the event at most
         // once.
-        if (onTimeChanged != null) onTimeChanged.Use();
+        if (onTimeChanged != null) onTimeChanged.Invoke();
     }
     public void AddMinute(int time, bool eventHandle = true)
     {
@@ -164,7 +164,7 @@ public class TimeData
             }
         }
 
-        if (onTimeChanged != null && eventHandle) onTimeChanged.Use();
+        if (onTimeChanged != null && eventHandle) onTimeChanged.Invoke();
     }
     public void AddHour(int time, bool eventHandle = true)
     {
@@ -189,7 +189,7 @@ public class TimeData
             }
         }
 
-        if (onTimeChanged != null && eventHandle) onTimeChanged.Use();
+        if (onTimeChanged != null && eventHandle) onTimeChanged.Invoke();
     }
     public void AddDay(int time, bool eventHandle = true)
     {
@@ -213,7 +213,7 @@ public class TimeData
             }
         }
 
-        if (onTimeChanged != null && eventHandle) onTimeChanged.Use();
+        if (onTimeChanged != null && eventHandle) onTimeChanged.Invoke();
     }
     public void AddMonth(int time, bool eventHandle = true)
     {
@@ -239,13 +239,13 @@ public class TimeData
             }
         }
 
-        if (onTimeChanged != null && eventHandle) onTimeChanged.Use();
+        if (onTimeChanged != null && eventHandle) onTimeChanged.Invoke();
     }
     public void AddYear(int time, bool eventHandle = true)
     {
         Year += time;
 
-        if (onTimeChanged != null && eventHandle) onTimeChanged.Use();
+        if (onTimeChanged != null && eventHandle) onTimeChanged.Invoke();
     }
 
     public TimeData TimeChanged(int seconds)

@@ -8,7 +8,7 @@ public class HttpResponseDataNFC_Data {
 	public bool first_use;
 	public int count;
 	public string genre;
-	public float timestamp;
+	public double timestamp;
 
 	public HttpResponseDataNFC_Data()
 	{

@@ -300,10 +300,10 @@ public class ApartmentJobsTests
     {
         GameData game = Game();
         game.ApartmentChangeItem(1, 1);
-        SpriteRenderer texture = Module(1).transform.Find("Texture").GetComponent<SpriteRenderer>();
+        ApartmentAreaModule module = Module(1);
+        SpriteRenderer texture = module.transform.Find("Texture").GetComponent<SpriteRenderer>();
         texture.transform.localScale = new Vector3(2, 2, 1);
         GameRenderManager.Instance.RefreshArea();
-        ApartmentAreaModule module = Module(1);
         Assert.Equal(new Vector2(2, 2), texture.size);
 
         Tap(module.gameObject, 0.7f);
